@@ -1,0 +1,50 @@
+using UnityEngine;
+
+public class LoadingScreen : MonoBehaviour
+{
+    GameObject loadingIndicator;
+    GameObject errorMessage;
+    GameObject loadingText;
+    // Start is called before the first frame update
+    void Start()
+    {
+        this.loadingIndicator = GameObject.Find("LoadingIndicator");
+        this.errorMessage = GameObject.Find("ErrorMessage");
+        this.loadingText = GameObject.Find("LoadingText");
+
+        this.errorMessage.SetActive(false);
+
+
+        GameObject ll = GameObject.Find("URDFLoader");
+
+        if (ll == null) {
+            Debug.Log("URDF LOADER NOT FOUND");
+        }
+
+        ll.GetComponent<URDFKitchenLoader>().kitchenLoaded.AddListener(kitchenLoad);
+        ll.GetComponent<URDFKitchenLoader>().kitchenLoadFailed.AddListener(kitchenLoadError);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        this.RotateIndicator();
+
+    }
+
+    void RotateIndicator() {
+        this.loadingIndicator.transform.Rotate(0, 0, -90*Time.deltaTime);
+    }
+
+    void kitchenLoad() {
+        this.gameObject.SetActive(false);
+    }
+
+    void kitchenLoadError() {
+        this.errorMessage.SetActive(true);
+        this.loadingText.SetActive(false);
+        this.loadingIndicator.SetActive(false);
+
+        Debug.Log("Error loading kitchen");
+    }
+}

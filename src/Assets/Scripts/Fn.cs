@@ -1,0 +1,46 @@
+public class Fn
+{
+    public bool pullable { get; set; }
+    public bool canBake { get; set; }
+    public bool bakeable { get; set; }
+    public bool canFry { get; set; }
+    public bool fryable { get; set; }
+    public bool shapeable { get; set; }
+    public bool clopenable { get; set; }
+    public Clopening clopening { get; set; }
+    public bool canRefrigerate { get; set; }
+    public bool crackable { get; set; }
+    public bool canMix { get; set; }
+    public bool mixable { get; set; }
+    public bool mixMakeable { get; set; }
+    public bool canMash { get; set; }
+    public bool mashable { get; set; }
+    public bool canContain { get; set; }
+    public bool canSupport { get; set; }
+    public bool cuttable { get; set; }
+    public bool canCut { get; set; }
+    public bool canPeel { get; set; }
+    public bool peelable { get; set; }
+    public bool canCover { get; set; }
+    public bool coverable { get; set; }
+    public bool graspable { get; set; }
+    public bool temperatureUpdateable { get; set; }
+    public bool canSeed { get; set; }
+    public bool seedable { get; set; }
+    public bool canLine { get; set; }
+    public bool lineable { get; set; }
+    public bool transportable { get; set; }
+    public bool absorbable { get; set; }
+    public bool canAbsorb { get; set; }
+    public bool canSkim { get; set; }
+    public bool skimmable { get; set; }
+    public bool canFlatten { get; set; }
+    public bool flattenable { get; set; }
+    public bool canSpread { get; set; }
+    public bool canBeSpreadUpon { get; set; }
+    public bool pourable { get; set; }
+    public bool sticky { get; set; }
+    public bool consumable { get; set; }
+    public bool sliceable { get; set; }
+    public bool canBeSliced { get; set; }
+}

@@ -1,0 +1,6 @@
+public class ClosedMin
+{
+    public double freezer_door { get; set; }
+    public double fridge_door { get; set; }
+    public double door { get; set; }
+}

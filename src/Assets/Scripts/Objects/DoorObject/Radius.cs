@@ -1,0 +1,6 @@
+public class Radius
+{
+    public double freezer_door { get; set; }
+    public double fridge_door { get; set; }
+    public double door { get; set; }
+}

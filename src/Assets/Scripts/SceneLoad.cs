@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SceneLoad : MonoBehaviour
+{
+    private void Start() {}
+    private void Update() {}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using TMPro;
+using UnityEngine.UI;
+
+public class FetchSubmenu : MonoBehaviour
+{
+
+    public GameObject submenuButtonPrefab;
+
+    void Start()
+    {
+
+         // find all objects in the scene
+         GameObject[] simObjects = GameObject.FindGameObjectsWithTag("simObject");
+         GameObject content = this.transform.Find("ScrollSubmenu").transform.Find("Viewport").transform.Find("Content").gameObject;
+
+         foreach (GameObject btn in simObjects) {
+             if (btn.GetComponent<TagProvider>().graspable) {
+                // create a button with the prefab
+                GameObject itemButton = Instantiate(submenuButtonPrefab, this.transform.position, this.transform.rotation, content.transform);
+                itemButton.transform.Find("ButtonText").gameObject.GetComponent<TextMeshProUGUI>().text = btn.name;
+                itemButton.GetComponent<FetchButton>().itemName = btn.name;
+             }
+         } 
+}
+}

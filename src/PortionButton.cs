@@ -1,0 +1,90 @@
+using UnityEngine;
+using TMPro;
+using UnityEngine.UI;
+using RosMessageTypes.BufferserverOp;
+using Oculus.Interaction;
+using Oculus.Interaction.Effects;
+using Unity.XR.CoreUtils;
+using Unity.VisualScripting;
+using Whisper.Utils;
+
+public class PortionButton : AffButton
+{
+    public void portionFirstStep()
+    {
+        AffordanceMenu affordance = GameObject.Find("AffordanceMenuHolder").transform.Find("AffordanceMenu").gameObject.GetComponent<AffordanceMenu>();
+        affordance.partsNeededForCurrentOrder = 2;
+        affordance.currentOrder = "portion";
+        affordance.orderParts.Add(itemName);
+    }
+    public void portionReverseFirstStep()
+    {
+        AffordanceMenu affordance = GameObject.Find("AffordanceMenuHolder").transform.Find("AffordanceMenu").gameObject.GetComponent<AffordanceMenu>();
+        affordance.partsNeededForCurrentOrder = 2;
+        affordance.currentOrder = "portionReverse";
+        affordance.orderParts.Add(itemName);
+    }
+    public void addAmountPicker()
+    {
+        AffordanceMenu affordance = GameObject.Find("AffordanceMenuHolder").transform.Find("AffordanceMenu").gameObject.GetComponent<AffordanceMenu>();
+        affordance.addAmountPickerToMenu();
+    }
+    public void deactivateNotPortionTarget()
+    {
+        GameObject[] blocks = GameObject.FindGameObjectsWithTag("simObject");
+        foreach (GameObject block in blocks)
+        {
+            TagProvider script = block.GetComponent<TagProvider>();
+            if (script != null)
+            {
+                if (!script.canContain || !script.graspable || block.name == itemName) // deactivate if != container
+                {
+                    RayInteractable clickDetector = block.GetComponent<RayInteractable>();
+                    if (clickDetector != null)
+                    {
+                        clickDetector.enabled = false;
+                    }
+                }
+                else
+                {
+                    RobotHighlighter robotHighlighter = block.GetComponent<RobotHighlighter>();
+                    if (robotHighlighter != null)
+                    {
+                        robotHighlighter.enabled = false;
+                    }
+                    AffordanceHighlighter affordanceHighlighter = block.GetComponent<AffordanceHighlighter>();
+                    affordanceHighlighter.ToggleHighlight(true);
+                }
+            }
+        }
+    }
+    public void deactivateNotPortionable()
+    {
+        GameObject[] blocks = GameObject.FindGameObjectsWithTag("simObject");
+        foreach (GameObject block in blocks)
+        {
+            TagProvider script = block.GetComponent<TagProvider>();
+            if (script != null)
+            {
+                if (!script.canPortion || block.name == itemName) // deactivate if != portionContent
+                {
+                    RayInteractable clickDetector = block.GetComponent<RayInteractable>();
+                    if (clickDetector != null)
+                    {
+                        clickDetector.enabled = false;
+                    }
+                }
+                else
+                {
+                    RobotHighlighter robotHighlighter = block.GetComponent<RobotHighlighter>();
+                    if (robotHighlighter != null)
+                    {
+                        robotHighlighter.enabled = false;
+                    }
+                    AffordanceHighlighter affordanceHighlighter = block.GetComponent<AffordanceHighlighter>();
+                    affordanceHighlighter.ToggleHighlight(true);
+                }
+            }
+        }
+    }
+}
