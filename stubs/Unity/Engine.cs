@@ -172,6 +172,7 @@ namespace UnityEngine
         public AudioClip lastPlayed;
         public void Play() { isPlaying = true; lastPlayed = clip; }
         public void PlayOneShot(AudioClip clip) { lastPlayed = clip; }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { lastPlayed = clip; }
         public void Stop() { isPlaying = false; }
     }
 

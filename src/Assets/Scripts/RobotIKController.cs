@@ -63,7 +63,7 @@ public class RobotIKController : MonoBehaviour
                 if(distance > Vector3.Distance(go.transform.position, this.gameObject.transform.position))
                 {
                     this.grabbedRightHand = go;
-                    distance =Vector3.Distance(this.grabbedRightHand.transform.position, this.gameObject.transform.Find("Rig1").Find("IKRightHand").Find("IKRightHand_target").position);
+                    distance =Vector3.Distance(this.grabbedRightHand.transform.position, this.gameObject.transform.position);
                 }
 
 

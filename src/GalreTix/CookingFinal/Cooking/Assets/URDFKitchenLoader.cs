@@ -75,7 +75,7 @@ public class URDFKitchenLoader : MonoBehaviour
 
     private void Awake()
     {
-        string path = Directory.GetCurrentDirectory() + "\\config.txt";
+        string path = Path.Combine(Directory.GetCurrentDirectory(), "config.txt");
         Debug.Log("PATH = " + path);
         StreamReader reader = new StreamReader(path);
         pathPrefix = reader.ReadToEnd();
@@ -614,8 +614,8 @@ public class URDFKitchenLoader : MonoBehaviour
 
                             objectString+=orientationString;
                             objectString+="]],";
-                            kitchenObject.filename = pathPrefix + kitchenObject.filename;
                             kitchenObject.filename = kitchenObject.filename.Replace("./", "");
+                            kitchenObject.filename = pathPrefix + kitchenObject.filename;
                             yield return LoadNewUrdf(kitchenObject, key);
                         }
                     }
@@ -940,7 +940,7 @@ public class URDFKitchenLoader : MonoBehaviour
                     ColliderSurface colliderSurface = meshCollider.gameObject.AddComponent<ColliderSurface>();
                     colliderSurface._collider = meshCollider;
 
-                    var rayInteractable = meshCollider.gameObject.AddComponent<RayInteractable>();
+                    var rayInteractable = robotObject.AddComponent<RayInteractable>();
                     rayInteractable._surface = colliderSurface;
                     rayInteractable.Surface = rayInteractable._surface as Oculus.Interaction.Surfaces.ISurface;
                     rayInteractable.enabled = false;
