@@ -28,6 +28,7 @@ using System.Text;
 using System.Xml.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Links = System.Collections.Generic.Dictionary<string, (string parent, string joint, double[] xyz)>;
 
 namespace AbeSimStandIn
 {
@@ -80,19 +81,12 @@ namespace AbeSimStandIn
         static JObject kitchen;
         static string kitchenDir;
         static readonly Queue<Step> steps = new Queue<Step>();
-        static readonly Dictionary<string, Dictionary<string, (string parent, string joint, double[] xyz)>> urdfCache = new Dictionary<string, Dictionary<string, (string parent, string joint, double[] xyz)>>();
+        static readonly Dictionary<string, Links> urdfCache = new Dictionary<string, Links>();
 
         public static int Main(string[] args)
         {
             string prefix = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("ABESIM_PREFIX") ?? "http://localhost:54321/";
-            if (prefix.All(char.IsDigit))
-            {
-                prefix = "http://localhost:" + prefix + "/";
-            }
-            if (!prefix.EndsWith("/"))
-            {
-                prefix += "/";
-            }
+            prefix = (prefix.All(char.IsDigit) ? "http://localhost:" + prefix : prefix).TrimEnd('/') + "/";
             string kitchenPath = args.Length > 1 ? args[1] : Environment.GetEnvironmentVariable("ABESIM_KITCHEN") ?? Path.Combine(AppContext.BaseDirectory, "kitchen.json");
             kitchenPath = Path.GetFullPath(kitchenPath);
             kitchenDir = Path.GetDirectoryName(kitchenPath);
@@ -140,20 +134,15 @@ namespace AbeSimStandIn
                 JObject request = string.IsNullOrWhiteSpace(body) ? new JObject() : JObject.Parse(body);
                 answer = new JObject { ["response"] = Answer(command, request) };
             }
-            catch (JsonException e)
-            {
-                status = 400;
-                answer = new JObject { ["error"] = "bad JSON body: " + e.Message };
-            }
             catch (AnswerError e)
             {
                 status = e.Status;
                 answer = new JObject { ["error"] = e.Message };
             }
-            catch (Exception e) when (e is InvalidCastException || e is ArgumentException || e is FormatException)
+            catch (Exception e) when (e is JsonException || e is InvalidCastException || e is ArgumentException || e is FormatException)
             {
                 status = 400;
-                answer = new JObject { ["error"] = "bad value in the body: " + e.Message };
+                answer = new JObject { ["error"] = "bad body: " + e.Message };
             }
             catch (Exception e)
             {
@@ -206,12 +195,7 @@ namespace AbeSimStandIn
                     }
                     return new JObject { ["object"] = request["object"] };
                 case "to-set-joint":
-                    JObject jointed = Get(Name(request, "object"));
-                    if (jointed["joints"] == null)
-                    {
-                        jointed["joints"] = new JObject();
-                    }
-                    jointed["joints"][Name(request, "joint")] = Number(request["position"], "position");
+                    SetJoint(Get(Name(request, "object")), Name(request, "joint"), Number(request["position"], "position"));
                     return new JObject { ["object"] = request["object"], ["joint"] = request["joint"], ["position"] = request["position"] };
                 case "to-go-to-pose":
                     JArray xy = Vector(request, "position", 2);
@@ -225,9 +209,13 @@ namespace AbeSimStandIn
                     return new JObject { [variable] = FreeLocation((string)request["type"]), ["kitchenStateOut"] = kitchen.DeepClone() };
                 case "to-add-object":
                     string newName = Name(request, "name");
-                    if (!(request["object"] is JObject added) || !(added["position"] is JArray))
+                    if (!(request["object"] is JObject added) || !(added["position"] is JArray) || added["filename"]?.Type != JTokenType.String)
                     {
-                        throw new AnswerError(400, "to-add-object needs \"object\" with a \"position\"");
+                        throw new AnswerError(400, "to-add-object needs \"object\" with \"position\" and \"filename\"");
+                    }
+                    if (added["at"] != null && added["at"].Type != JTokenType.Null && kitchen[(string)added["at"]] == null)
+                    {
+                        throw new AnswerError(400, "unknown object at " + added["at"]);
                     }
                     added["type"] = added["type"] ?? "Object";
                     added["orientation"] = added["orientation"] ?? new JArray(0, 0, 0, 1);
@@ -257,7 +245,7 @@ namespace AbeSimStandIn
 
         static JObject Order(string command, string[] order, JObject request)
         {
-            string main = FieldValue(request, order[1]);
+            string main = FieldValue(request, order[1]) ?? throw new AnswerError(400, "missing \"" + order[1] + "\"");
             string tool = order[2] == "-" ? null : FieldValue(request, order[2]);
             JObject response = new JObject();
             for (int i = 3; i < order.Length; i++)
@@ -292,11 +280,11 @@ namespace AbeSimStandIn
             }
             response["kitchenStateOut"] = kitchen.DeepClone();
 
-            if (main != null && kitchen[main] != null)
+            if (kitchen[main] != null)
             {
                 steps.Enqueue(new Step { Action = "Navigate(" + main + ")", Target = main, Left = StepUpdates });
             }
-            string picked = tool != null && kitchen[tool] != null ? tool : main != null && (bool?)kitchen[main]?["fn"]?["graspable"] == true ? main : null;
+            string picked = tool != null && kitchen[tool] != null ? tool : (bool?)kitchen[main]?["fn"]?["graspable"] == true ? main : null;
             if (picked != null)
             {
                 steps.Enqueue(new Step { Action = "PickingItem(" + picked + ")", Left = StepUpdates });
@@ -338,17 +326,10 @@ namespace AbeSimStandIn
 
         static JObject ObjectUpdate(JObject item)
         {
-            JObject update = new JObject
+            JObject update = new JObject();
+            foreach (string field in new[] { "type", "filename", "at", "position", "orientation", "joints" }.Where(f => item[f] != null))
             {
-                ["type"] = item["type"],
-                ["filename"] = item["filename"],
-                ["at"] = item["at"],
-                ["position"] = item["position"],
-                ["orientation"] = item["orientation"],
-            };
-            if (item["joints"] != null)
-            {
-                update["joints"] = item["joints"];
+                update[field] = item[field];
             }
             return update;
         }
@@ -417,14 +398,18 @@ namespace AbeSimStandIn
                 {
                     continue;
                 }
-                List<string> grasped = Names(request["grasp" + side]);
-                foreach (string name in grasped.Where(n => kitchen[n] != null))
+                // Grasped objects go to the hand; what a held bowl contains moves along with the first of them.
+                List<string> grasped = Names(request["grasp" + side]).Where(n => kitchen[n] != null).ToList();
+                if (grasped.Count > 0)
                 {
-                    JToken before = kitchen[name]["position"];
-                    kitchen[name]["position"] = new JArray((double)hand[0], (double)hand[1], (double)hand[2]);
+                    JToken before = kitchen[grasped[0]]["position"];
                     foreach (string carried in Names(request["objectsToMove" + side]).Where(n => kitchen[n] != null && !grasped.Contains(n)))
                     {
                         kitchen[carried]["position"] = Offset(kitchen[carried]["position"], (double)hand[0] - (double)before[0], (double)hand[1] - (double)before[1], (double)hand[2] - (double)before[2]);
+                    }
+                    foreach (string name in grasped)
+                    {
+                        kitchen[name]["position"] = new JArray((double)hand[0], (double)hand[1], (double)hand[2]);
                     }
                 }
                 string intent = (string)request["clopen" + side];
@@ -435,77 +420,61 @@ namespace AbeSimStandIn
             }
         }
 
-        // The intent does not name the door: the door whose handle is nearest the hand turns.
+        // The intent does not name the door: the door whose handle is nearest the hand turns to its opening or
+        // closing angle. Handles and doors are named in fn.clopening.handle (door link -> handle link).
         static void TurnNearestDoor(JArray hand, bool open)
         {
-            double best = double.MaxValue;
-            JObject bestObject = null;
-            string bestDoor = null;
-            string bestJoint = null;
-            foreach (JProperty property in kitchen.Properties())
-            {
-                JObject clopening = property.Value["fn"]?["clopening"] as JObject;
-                if (clopening == null || !(clopening["handle"] is JObject handles))
-                {
-                    continue;
-                }
-                Dictionary<string, (string parent, string joint, double[] xyz)> links = ReadUrdf((string)property.Value["filename"]);
-                foreach (JProperty handle in handles.Properties().Where(h => h.Value.Type == JTokenType.String))
-                {
-                    string door = handle.Name;
-                    string jointName = links.TryGetValue(door, out var hinge) ? hinge.joint : null;
-                    if (jointName == null)
-                    {
-                        continue;
-                    }
-                    double[] local = new double[3];
-                    for (string link = (string)handle.Value; link != null && links.TryGetValue(link, out var up); link = up.parent)
-                    {
-                        for (int i = 0; i < 3; i++)
-                        {
-                            local[i] += up.xyz[i];
-                        }
-                    }
-                    double[] world = Rotate(property.Value["orientation"], local);
-                    double distance = 0;
-                    for (int i = 0; i < 3; i++)
-                    {
-                        double d = (double)property.Value["position"][i] + world[i] - (double)hand[i];
-                        distance += d * d;
-                    }
-                    if (distance < best)
-                    {
-                        best = distance;
-                        bestObject = (JObject)property.Value;
-                        bestDoor = door;
-                        bestJoint = jointName;
-                    }
-                }
-            }
-            if (bestObject == null)
+            var best = kitchen.Properties()
+                .Where(p => p.Value["fn"]?["clopening"]?["handle"] is JObject)
+                .SelectMany(p => ((JObject)p.Value["fn"]["clopening"]["handle"]).Properties().Select(h => (item: (JObject)p.Value, door: h.Name, handle: h.Value.ToString())))
+                .Select(d => (d.item, d.door, d.handle, links: ReadUrdf((string)d.item["filename"])))
+                .Where(d => d.links.ContainsKey(d.door))
+                .OrderBy(d => Distance(d.item, d.links, d.handle, hand))
+                .FirstOrDefault();
+            if (best.item == null)
             {
                 return;
             }
-            JObject clopen = (JObject)bestObject["fn"]["clopening"];
+            JToken clopen = best.item["fn"]["clopening"];
             double value = open
-                ? (double?)clopen["openingAngle"]?[bestDoor] ?? ((double)clopen["openMin"][bestDoor] + (double)clopen["openMax"][bestDoor]) / 2
-                : (double?)clopen["closingAngle"]?[bestDoor] ?? ((double)clopen["closedMin"][bestDoor] + (double)clopen["closedMax"][bestDoor]) / 2;
-            if (bestObject["joints"] == null)
+                ? (double?)clopen["openingAngle"]?[best.door] ?? ((double)clopen["openMin"][best.door] + (double)clopen["openMax"][best.door]) / 2
+                : (double?)clopen["closingAngle"]?[best.door] ?? ((double)clopen["closedMin"][best.door] + (double)clopen["closedMax"][best.door]) / 2;
+            SetJoint(best.item, best.links[best.door].joint, value);
+        }
+
+        static void SetJoint(JObject item, string joint, double value)
+        {
+            if (item["joints"] == null)
             {
-                bestObject["joints"] = new JObject();
+                item["joints"] = new JObject();
             }
-            bestObject["joints"][bestJoint] = value;
+            item["joints"][joint] = value;
+        }
+
+        // Squared distance from the hand to a link of the object, its joint origins summed up to the root link.
+        static double Distance(JObject item, Links links, string link, JArray hand)
+        {
+            double[] local = new double[3];
+            for (; link != null && links.TryGetValue(link, out var up); link = up.parent)
+            {
+                for (int i = 0; i < 3; i++)
+                {
+                    local[i] += up.xyz[i];
+                }
+            }
+            double[] world = Rotate(item["orientation"], local);
+            return Enumerable.Range(0, 3).Sum(i => Math.Pow((double)item["position"][i] + world[i] - (double)hand[i], 2));
         }
 
         // child link -> (parent link, joint name, joint origin xyz), from the object's URDF file (read once).
-        static Dictionary<string, (string parent, string joint, double[] xyz)> ReadUrdf(string filename)
+        static Links ReadUrdf(string filename)
         {
             string path = Path.Combine(kitchenDir, filename ?? "");
             if (urdfCache.TryGetValue(path, out var links))
             {
                 return links;
             }
-            links = new Dictionary<string, (string parent, string joint, double[] xyz)>();
+            links = new Links();
             if (filename != null && File.Exists(path))
             {
                 foreach (XElement joint in XDocument.Load(path).Root.Elements("joint"))
@@ -531,11 +500,7 @@ namespace AbeSimStandIn
         // The first object of the requested type (by its type or its name) that nothing stands in.
         static string FreeLocation(string type)
         {
-            if (type == null)
-            {
-                return null;
-            }
-            IEnumerable<JProperty> matches = kitchen.Properties().Where(p => string.Equals((string)p.Value["type"], type, StringComparison.OrdinalIgnoreCase) || p.Name.StartsWith(type, StringComparison.OrdinalIgnoreCase));
+            IEnumerable<JProperty> matches = kitchen.Properties().Where(p => type != null && string.Equals((string)p.Value["type"], type, StringComparison.OrdinalIgnoreCase) || p.Name.StartsWith(type, StringComparison.OrdinalIgnoreCase));
             JProperty free = matches.FirstOrDefault(p => !kitchen.Properties().Any(o => (string)o.Value["at"] == p.Name)) ?? matches.FirstOrDefault();
             return free?.Name;
         }
@@ -562,11 +527,7 @@ namespace AbeSimStandIn
         // A request field as a name: a string, a number as text, or the first name of a list.
         static string FieldValue(JObject request, string field)
         {
-            JToken value = request[field];
-            if (value is JArray list)
-            {
-                value = list.FirstOrDefault();
-            }
+            JToken value = request[field] is JArray list ? list.FirstOrDefault() : request[field];
             return value == null || value.Type == JTokenType.Null ? null : value.ToString();
         }
 

@@ -44,10 +44,11 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
         /// <summary>Host call: the user clicks the button; an inactive or non-interactable button does nothing.</summary>
-        public void Click()
+        public bool Click()
         {
-            if (!isActiveAndEnabled || !IsInteractable()) return;
+            if (!isActiveAndEnabled || !IsInteractable()) return false;
             onClick.Invoke();
+            return true;
         }
     }
 
@@ -72,10 +73,11 @@ namespace UnityEngine.UI
         }
 
         /// <summary>Host call: the user clicks the toggle; it flips when active and interactable.</summary>
-        public void Click()
+        public bool Click()
         {
-            if (!isActiveAndEnabled || !IsInteractable()) return;
+            if (!isActiveAndEnabled || !IsInteractable()) return false;
             isOn = !isOn;
+            return true;
         }
 
         void OnEnable() { SetToggleGroup(m_Group, false); }
