@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The start, as a test runs it: the abe-sim stand-in in its own process, and the example's scene in this one.
+public sealed class Kitchen : IDisposable
+{
+    readonly Process sim;
+    readonly List<string> simLog = new List<string>();
+
+    public Kitchen(bool withSim = true)
+    {
+        if (withSim)
+        {
+            sim = Process.Start(new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "AbeSim.dll") + "\"")
+            {
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            });
+            sim.OutputDataReceived += (s, e) => { if (e.Data != null) lock (simLog) simLog.Add(e.Data); };
+            sim.BeginOutputReadLine();
+            Assert.True(Wait(() => Log.Any(l => l.Contains("listening")), 10000), "the abe-sim stand-in did not start");
+        }
+        Directory.SetCurrentDirectory(KitchenScene.SourceFolder());
+        KitchenScene.Build();
+    }
+
+    public List<string> Log
+    {
+        get { lock (simLog) return simLog.ToList(); }
+    }
+
+    static bool Wait(Func<bool> condition, int milliseconds)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!condition())
+        {
+            if (clock.ElapsedMilliseconds > milliseconds) return false;
+            System.Threading.Thread.Sleep(10);
+        }
+        return true;
+    }
+
+    /// <summary>Runs frames until the kitchen is loaded (the loading screen hides).</summary>
+    public void Load()
+    {
+        Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("abe") != null && GameObject.Find("LoadingScreen") == null, 3000), "the kitchen did not load");
+    }
+
+    /// <summary>Runs frames until the stand-in has received the command with a body containing every part; returns that body.</summary>
+    public string Received(string command, params string[] parts)
+    {
+        string found = null;
+        int seen = 0;
+        PlayerLoop.RunUntil(() =>
+        {
+            found = Log.Skip(seen).FirstOrDefault(l => l.StartsWith(command + " ") && parts.All(p => l.Contains(p)));
+            return found != null;
+        }, 3000);
+        Assert.True(found != null, "abe-sim did not receive " + command + " with " + string.Join(", ", parts));
+        return found;
+    }
+
+    public void Run(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            Commands.Run(command);
+        }
+    }
+
+    public static GameObject Find(string name)
+    {
+        return Commands.Lookup(name);
+    }
+
+    public void Dispose()
+    {
+        if (sim != null && !sim.HasExited)
+        {
+            sim.Kill();
+            sim.WaitForExit();
+        }
+        PlayerLoop.Reset();
+    }
+}
