@@ -67,6 +67,16 @@ public sealed class Kitchen : IDisposable
         return found;
     }
 
+    /// <summary>Changes the simulation directly, as abe-sim's own side would.</summary>
+    public static string Sim(string command, string body)
+    {
+        using (var client = new System.Net.Http.HttpClient())
+        {
+            var answer = client.PostAsync("http://localhost:54321/abe-sim-command/" + command, new System.Net.Http.StringContent(body)).Result;
+            return answer.Content.ReadAsStringAsync().Result;
+        }
+    }
+
     public void Run(params string[] commands)
     {
         foreach (string command in commands)
