@@ -14,7 +14,7 @@ public static class Commands
         "point <object>               point the right ray at an object and pull the trigger\n" +
         "click <button>               click a button\n" +
         "toggle <toggle>              switch a toggle\n" +
-        "touch <a> <b> / leave <a> <b> an object (or the hand right/left) touches / leaves another\n" +
+        "touch <a> <b> / leave <a> <b> an object (or the hand right/left, which moves there) touches / leaves another\n" +
         "button <name> <down|up>      a controller button (One, Two, SecondaryThumbstick, SecondaryThumbstickLeft, ...)\n" +
         "trigger <name> <value>       a controller trigger (SecondaryHandTrigger = right grip, PrimaryHandTrigger = left grip)\n" +
         "call <object> <component> <method> [args]   a method that only an inspector event would call\n" +
@@ -53,6 +53,11 @@ public static class Commands
                     Say(toggle.Click() ? words[1] + " is " + (toggle.isOn ? "on" : "off") : words[1] + " is not interactable");
                     break;
                 case "touch":
+                    if (words[1] == "right" || words[1] == "left")
+                    {
+                        // a hand that touches an object is where the object is
+                        Lookup(words[1]).transform.position = ColliderOf(words[2]).transform.position;
+                    }
                     PlayerLoop.TriggerEnter(ColliderOf(words[1]), ColliderOf(words[2]));
                     break;
                 case "leave":
@@ -106,7 +111,7 @@ public static class Commands
             .Select(t => t.gameObject).FirstOrDefault(g => g.name == parts[0] + "(Clone)");
         if (found != null && parts.Length > 1)
         {
-            Transform child = found.transform.Find(parts[1]);
+            Transform child = found.transform.Find(parts[1]) ?? Labelled(found.transform, parts[1]);
             found = child != null ? child.gameObject : null;
         }
         if (found == null)
@@ -114,6 +119,19 @@ public static class Commands
             throw new ArgumentException("no object " + name);
         }
         return found;
+    }
+
+    // A copy that keeps its prefab's name (the buttons a submenu lists), by the text it shows: a/b/<text>
+    static Transform Labelled(Transform root, string path)
+    {
+        int slash = path.LastIndexOf('/');
+        Transform parent = slash < 0 ? root : root.Find(path.Substring(0, slash));
+        return parent == null ? null : parent.Cast<Transform>().FirstOrDefault(c => TextOf(c) == path.Substring(slash + 1));
+    }
+
+    static string TextOf(Transform t)
+    {
+        return t.GetComponentsInChildren<TMPro.TextMeshProUGUI>(true).FirstOrDefault()?.text;
     }
 
     static void Point(string name)
@@ -149,7 +167,7 @@ public static class Commands
     {
         Say(g.name + (g.activeInHierarchy ? " active" : " inactive") + " tag " + g.tag + " at " + g.transform.position + " rotation " + g.transform.eulerAngles);
         Say("  components: " + string.Join(", ", g.GetComponents<Component>().Select(c => c.GetType().Name)));
-        Say("  children: " + string.Join(", ", g.transform.Cast<Transform>().Select(t => t.gameObject.name + (t.gameObject.activeSelf ? "" : " (inactive)"))));
+        Say("  children: " + string.Join(", ", g.transform.Cast<Transform>().Select(t => t.gameObject.name + (TextOf(t) is string text ? " \"" + text + "\"" : "") + (t.gameObject.activeSelf ? "" : " (inactive)"))));
         foreach (Component c in g.GetComponents<Component>().Where(c => c.GetType().Assembly == typeof(URDFKitchenLoader).Assembly))
         {
             var fields = c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)
