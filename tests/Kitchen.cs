@@ -90,13 +90,18 @@ public sealed class Kitchen : IDisposable
         return Commands.Lookup(name);
     }
 
-    public void Dispose()
+    public void StopSim()
     {
         if (sim != null && !sim.HasExited)
         {
             sim.Kill();
             sim.WaitForExit();
         }
+    }
+
+    public void Dispose()
+    {
+        StopSim();
         PlayerLoop.Reset();
     }
 }

@@ -1,0 +1,112 @@
+using System;
+using System.Net;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// Job 4: keyboard orders reach abe-sim and their answers are handled
+public class OrderTests
+{
+    [Fact]
+    public void KeysSendTheirOrdersToAbeSim()
+    {
+        using (var kitchen = new Kitchen())
+        {
+            kitchen.Load();
+            kitchen.Run("key e");
+            kitchen.Received("to-transfer", "\"containerWithInputIngredients\":\"mediumBowl2\"", "\"targetContainer\":\"mediumBowl3\"");
+            kitchen.Run("key m");
+            kitchen.Received("to-cut", "\"object\":\"broccoli1\"", "\"cuttingTool\":\"knife\"");
+            kitchen.Run("key 0");
+            kitchen.Received("to-wash", "\"thingToWash\":\"broccoli1\"", "\"sink\":\"sink\"");
+            PlayerLoop.RunFrames(30);
+            Assert.Empty(PlayerLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void BakedThingSwapsItsChildModel()
+    {
+        using (var kitchen = new Kitchen())
+        {
+            kitchen.Load();
+            GameObject tray = Kitchen.Find("bakingTray1");
+            GameObject pie = new GameObject("pie");
+            pie.transform.SetParent(tray.transform);
+            new GameObject("rawPie").transform.SetParent(pie.transform);
+            TransformToBaked baking = pie.AddComponent<TransformToBaked>();
+            baking.nameUnbakedModel = "rawPie";
+            baking.bakedModel = PlayerLoop.Prefab("bakedPie", g => { });
+
+            Kitchen.Find("abe").GetComponent<RobotOrderListener>().Bake("bakingTray1", "oven", "counterTop");
+            kitchen.Received("to-bake", "\"thingToBake\":\"bakingTray1\"");
+            Assert.True(PlayerLoop.RunUntil(() => pie.transform.Find("bakedPie(Clone)") != null && pie.transform.Find("rawPie") == null, 300));
+            Assert.Empty(PlayerLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void SubstituteMakesAbeLookAtTheUserAndExplain()
+    {
+        using (var kitchen = new Kitchen())
+        {
+            kitchen.Load();
+            GameObject abe = Kitchen.Find("abe");
+            abe.GetComponent<RobotOrderListener>().Substitute("butterBag");
+            kitchen.Received("to-fetch", "butterBag");
+            Assert.True(PlayerLoop.RunUntil(() => abe.GetComponent<RobotIKController>().lookAtUser, 300));
+            Assert.Equal("substitutionExplanation", abe.GetComponent<AudioSource>().lastPlayed.name);
+            abe.GetComponent<RobotOrderListener>().LookAtPlayer();
+            kitchen.Received("to-go-to-pose", "\"yaw\"");
+            abe.GetComponent<RobotOrderListener>().Location();
+            kitchen.Received("to-get-location");
+        }
+    }
+
+    [Fact]
+    public void AnswerWithoutResponseTakesTheInvalidJsonBranch()
+    {
+        using (var kitchen = new Kitchen())
+        using (var listener = new HttpListener())
+        {
+            kitchen.Load();
+            kitchen.StopSim();
+            listener.Prefixes.Add("http://localhost:54321/");
+            listener.Start();
+            new Thread(() =>
+            {
+                while (listener.IsListening)
+                {
+                    try
+                    {
+                        HttpListenerContext context = listener.GetContext();
+                        byte[] body = Encoding.UTF8.GetBytes(context.Request.Url.AbsolutePath.EndsWith("to-cut") ? "{\"error\": \"no such tool\"}" : "{}");
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                        context.Response.Close();
+                    }
+                    catch (Exception)
+                    {
+                        return;
+                    }
+                }
+            }) { IsBackground = true }.Start();
+
+            {
+                var output = new System.IO.StringWriter();
+                var console = Console.Out;
+                Console.SetOut(output);
+                try
+                {
+                    kitchen.Run("key m");
+                    Assert.True(PlayerLoop.RunUntil(() => output.ToString().Contains("Invalid JSON structure: {\"error\": \"no such tool\"}"), 3000));
+                }
+                finally
+                {
+                    Console.SetOut(console);
+                }
+            }
+            listener.Stop();
+        }
+    }
+}
