@@ -58,6 +58,10 @@ public static class Commands
                         // a hand that touches an object is where the object is
                         Lookup(words[1]).transform.position = ColliderOf(words[2]).transform.position;
                     }
+                    if (Physics.GetIgnoreCollision(ColliderOf(words[1]), ColliderOf(words[2])))
+                    {
+                        Say(words[1] + " and " + words[2] + " ignore each other");
+                    }
                     PlayerLoop.TriggerEnter(ColliderOf(words[1]), ColliderOf(words[2]));
                     break;
                 case "leave":
@@ -168,10 +172,23 @@ public static class Commands
         Say(g.name + (g.activeInHierarchy ? " active" : " inactive") + " tag " + g.tag + " at " + g.transform.position + " rotation " + g.transform.eulerAngles);
         Say("  components: " + string.Join(", ", g.GetComponents<Component>().Select(c => c.GetType().Name)));
         Say("  children: " + string.Join(", ", g.transform.Cast<Transform>().Select(t => t.gameObject.name + (TextOf(t) is string text ? " \"" + text + "\"" : "") + (t.gameObject.activeSelf ? "" : " (inactive)"))));
+        Say("  parent " + (g.transform.parent != null ? g.transform.parent.gameObject.name : "none") + " scale " + g.transform.localScale);
+        foreach (Component c in g.GetComponents<Component>())
+        {
+            string state = c is CanvasGroup group ? "alpha=" + group.alpha + " interactable=" + group.interactable + " blocksRaycasts=" + group.blocksRaycasts
+                : c is MeshCollider mesh ? "isTrigger=" + mesh.isTrigger + " convex=" + mesh.convex
+                : c is Collider collider ? "isTrigger=" + collider.isTrigger
+                : c is Renderer renderer ? "emission=" + renderer.material.IsKeywordEnabled("_EMISSION") + " color=" + renderer.material.color
+                : null;
+            if (state != null)
+            {
+                Say("  " + c.GetType().Name + ": " + state);
+            }
+        }
         foreach (Component c in g.GetComponents<Component>().Where(c => c.GetType().Assembly == typeof(URDFKitchenLoader).Assembly))
         {
             var fields = c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)
-                .Where(f => f.FieldType.IsPrimitive || f.FieldType == typeof(string) || f.FieldType.IsEnum)
+                .Where(f => f.FieldType.IsPrimitive || f.FieldType == typeof(string) || f.FieldType.IsEnum || f.FieldType == typeof(Vector3))
                 .Select(f => f.Name + "=" + f.GetValue(c));
             Say("  " + c.GetType().Name + ": " + string.Join(" ", fields));
         }

@@ -11,6 +11,10 @@ public class Fn
     public bool canRefrigerate { get; set; }
     public bool crackable { get; set; }
     public bool canMix { get; set; }
+    public bool canPortion { get; set; }
+    public bool canSprinkle { get; set; }
+    public bool canGrind { get; set; }
+    public bool grindable { get; set; }
     public bool mixable { get; set; }
     public bool mixMakeable { get; set; }
     public bool canMash { get; set; }

@@ -1005,6 +1005,10 @@ public class URDFKitchenLoader : MonoBehaviour
         if (fn.canContain) { tagProvider.canContain = true; }
         if (fn.canFlatten) { tagProvider.canFlatten = true; }
         if (fn.flattenable) { tagProvider.flattenable = true; }
+        if (fn.canPortion) { tagProvider.canPortion = true; }
+        if (fn.canSprinkle) { tagProvider.canSprinkle = true; }
+        if (fn.canGrind) { tagProvider.canGrind = true; }
+        if (fn.grindable) { tagProvider.grindable = true; }
 
         return needsTags;
     }
