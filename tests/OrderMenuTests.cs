@@ -19,6 +19,11 @@ public class OrderMenuTests
             kitchen.Run("click RobotOrderUI/Transfer", "wait 2", "toggle " + From + "mediumBowl1Toggle", "toggle " + To + "mediumBowl2Toggle",
                 "click TransferSubmenu/Confirm");
             kitchen.Received("to-transfer", "\"containerWithInputIngredients\":\"mediumBowl1\"", "\"targetContainer\":\"mediumBowl2\"");
+            kitchen.Run("click RobotOrderUI/Portion", "wait 2", "toggle PortionSubmenu/Column1/Viewport/Content1/sugarBagToggle",
+                "toggle PortionSubmenu/Column2/Viewport/Content2/mediumBowl2Toggle", "click PortionSubmenu/AmountPicker/AmountDisplay/+10",
+                "click PortionSubmenu/Confirm");
+            kitchen.Received("to-portion", "\"containerWithIngredient\": \"sugarBag\"", "\"targetContainer\": \"mediumBowl2\"", "\"quantity\": 110");
+            kitchen.Run("click Back");
             kitchen.Run("click RobotOrderUI/Wait", "wait 2", "click WaitSubmenu/Wait5");
             kitchen.Received("to-wait", "\"frames\": 1200");
             Assert.True(Kitchen.Find("RobotOrderUI/Transfer").activeSelf);
