@@ -145,19 +145,9 @@ public class ExtrasTests
     {
         using (var kitchen = new Kitchen(withSim: false))
         {
-            TextWriter console = Console.Out;
-            var output = new StringWriter();
-            Console.SetOut(output);
-            try
-            {
-                new GameObject("bareGrab").AddComponent<IgnoreCollision>();
-                kitchen.Run("wait 1");
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            Assert.Contains("Error: Teleport Collider not found on the GameObject.", output.ToString());
+            new GameObject("bareGrab").AddComponent<IgnoreCollision>();
+            kitchen.Run("wait 1");
+            Assert.Contains("Error: Teleport Collider not found on the GameObject.", kitchen.Output);
             Assert.Empty(PlayerLoop.Exceptions);
         }
     }

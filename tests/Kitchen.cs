@@ -13,6 +13,9 @@ public sealed class Kitchen : IDisposable
 {
     readonly Process sim;
     readonly List<string> simLog = new List<string>();
+    readonly TextWriter console = Console.Out;
+    readonly StringWriter output = new StringWriter();
+    readonly TextWriter captured;
 
     public Kitchen(bool withSim = true)
     {
@@ -27,6 +30,8 @@ public sealed class Kitchen : IDisposable
             sim.BeginOutputReadLine();
             Assert.True(Wait(() => Log.Any(l => l.Contains("listening")), 10000), "the abe-sim stand-in did not start");
         }
+        captured = TextWriter.Synchronized(output);
+        Console.SetOut(captured);
         Directory.SetCurrentDirectory(KitchenScene.SourceFolder());
         KitchenScene.Build();
     }
@@ -45,6 +50,12 @@ public sealed class Kitchen : IDisposable
             System.Threading.Thread.Sleep(10);
         }
         return true;
+    }
+
+    /// <summary>What the scripts printed on the console (Debug output) since the kitchen was built.</summary>
+    public string Output
+    {
+        get { lock (captured) return output.ToString(); }
     }
 
     /// <summary>Runs frames until the kitchen is loaded (the loading screen hides).</summary>
@@ -103,5 +114,6 @@ public sealed class Kitchen : IDisposable
     {
         StopSim();
         PlayerLoop.Reset();
+        Console.SetOut(console);
     }
 }

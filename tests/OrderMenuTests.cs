@@ -39,19 +39,9 @@ public class OrderMenuTests
         using (var kitchen = new Kitchen())
         {
             kitchen.Load();
-            var console = new StringWriter();
-            TextWriter stdout = Console.Out;
-            Console.SetOut(console);
-            try
-            {
-                kitchen.Run("click RobotOrderUI/Mix", "wait 2", "toggle MixSubmenu/Column1/Viewport/Content1/mediumBowl1Toggle",
-                    "click MixSubmenu/Confirm", "wait 30");
-            }
-            finally
-            {
-                Console.SetOut(stdout);
-            }
-            Assert.Contains("Container and tool must both be picked!", console.ToString());
+            kitchen.Run("click RobotOrderUI/Mix", "wait 2", "toggle MixSubmenu/Column1/Viewport/Content1/mediumBowl1Toggle",
+                "click MixSubmenu/Confirm", "wait 30");
+            Assert.Contains("Container and tool must both be picked!", kitchen.Output);
             Assert.DoesNotContain(kitchen.Log, l => l.StartsWith("to-mix "));
             Assert.NotNull(GameObject.Find("MixSubmenu"));
         }

@@ -92,20 +92,8 @@ public class OrderTests
                 }
             }) { IsBackground = true }.Start();
 
-            {
-                var output = new System.IO.StringWriter();
-                var console = Console.Out;
-                Console.SetOut(output);
-                try
-                {
-                    kitchen.Run("key m");
-                    Assert.True(PlayerLoop.RunUntil(() => output.ToString().Contains("Invalid JSON structure: {\"error\": \"no such tool\"}"), 3000));
-                }
-                finally
-                {
-                    Console.SetOut(console);
-                }
-            }
+            kitchen.Run("key m");
+            Assert.True(PlayerLoop.RunUntil(() => kitchen.Output.Contains("Invalid JSON structure: {\"error\": \"no such tool\"}"), 3000));
             listener.Stop();
         }
     }
