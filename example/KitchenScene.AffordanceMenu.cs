@@ -84,18 +84,7 @@ public static partial class KitchenScene
         GameObject amountWrapper = Child(menuObject, "AmountWrapper");
         amountWrapper.SetActive(false);
         Text(amountWrapper, "Amount Indicator");
-        GameObject display = Child(amountWrapper, "AmountPicker/AmountDisplay");
-        AmountPicker picker = Add<AmountPicker>(display);
-        picker.currentAmount = 100; // as its Start sets it, so an order given in the frame the picker opens takes 100 too
-        Text(display, "AmountText");
-        foreach (int step in new[] { 100, 10, 1 })
-        {
-            int by = step;
-            Button minus = ButtonObject(display, "-" + step);
-            minus.onClick.AddListener(() => picker.decreaseAmount(by));
-            minus.interactable = step != 100; // at 100, -100 would go below 1
-            ButtonObject(display, "+" + step).onClick.AddListener(() => picker.increaseAmount(by));
-        }
+        AmountPickerObject(amountWrapper);
 
         // The new affordance UI: the screen the menu's buttons are mirrored on, the amount screen (with the
         // temperature confirm button, re-activated with it) and the information panel

@@ -96,17 +96,8 @@ public static partial class KitchenScene
         return PlayerLoop.Prefab("PortionSubmenu", g =>
         {
             ColumnsSubmenu<PortionSubmenu>(g, 2, toggle, "robotPortion");
-            GameObject display = Child(g, "AmountPicker/AmountDisplay");
-            AmountPicker picker = Add<AmountPicker>(display);
-            Text(display, "AmountText");
+            AmountPickerObject(g);
             Text(Child(g, "AmountPicker"), "Amount Indicator");
-            foreach (int step in new[] { 100, 10, 1 })
-            {
-                WireArgument(ButtonObject(display, "+" + step), picker, "increaseAmount", step);
-                WireArgument(ButtonObject(display, "-" + step), picker, "decreaseAmount", step);
-            }
-            // The picker starts at 100: -100 would go below 1
-            display.transform.Find("-100").GetComponent<Button>().interactable = false;
         });
     }
 
@@ -135,28 +126,5 @@ public static partial class KitchenScene
                 WireArgument(ButtonObject(g, "Wait" + seconds), submenu, "robotWait", seconds);
             }
         });
-    }
-
-    /// <summary>An inspector-wired listener with an int argument, kept on the button: Instantiate points it at the copy.</summary>
-    static void WireArgument(Button button, MonoBehaviour target, string method, int argument)
-    {
-        IntArgumentCall call = Add<IntArgumentCall>(button.gameObject);
-        call.target = target;
-        call.method = method;
-        call.argument = argument;
-        Wire(button.onClick, call, "Call");
-    }
-
-    // Stands for the argument the inspector stores with a persistent call
-    public class IntArgumentCall : MonoBehaviour
-    {
-        public MonoBehaviour target;
-        public string method;
-        public int argument;
-
-        public void Call()
-        {
-            ((Action<int>)Delegate.CreateDelegate(typeof(Action<int>), target, method))(argument);
-        }
     }
 }

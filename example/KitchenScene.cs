@@ -117,6 +117,45 @@ public static partial class KitchenScene
         return Add<MeshRenderer>(g);
     }
 
+    /// <summary>The amount picker both menus hold: AmountPicker/AmountDisplay with its text and its -/+ 100, 10, 1 buttons.</summary>
+    static AmountPicker AmountPickerObject(GameObject parent)
+    {
+        GameObject display = Child(parent, "AmountPicker/AmountDisplay");
+        AmountPicker picker = Add<AmountPicker>(display);
+        picker.currentAmount = 100; // as its Start sets it, so an order given in the frame the picker opens takes 100 too
+        Text(display, "AmountText");
+        foreach (int step in new[] { 100, 10, 1 })
+        {
+            WireArgument(ButtonObject(display, "-" + step), picker, "decreaseAmount", step);
+            WireArgument(ButtonObject(display, "+" + step), picker, "increaseAmount", step);
+        }
+        display.transform.Find("-100").GetComponent<Button>().interactable = false; // at 100, -100 would go below 1
+        return picker;
+    }
+
+    /// <summary>An inspector-wired listener with an int argument, kept on the button: Instantiate points it at the copy.</summary>
+    static void WireArgument(Button button, MonoBehaviour target, string method, int argument)
+    {
+        IntArgumentCall call = Add<IntArgumentCall>(button.gameObject);
+        call.target = target;
+        call.method = method;
+        call.argument = argument;
+        Wire(button.onClick, call, "Call");
+    }
+
+    // Stands for the argument the inspector stores with a persistent call
+    public class IntArgumentCall : MonoBehaviour
+    {
+        public MonoBehaviour target;
+        public string method;
+        public int argument;
+
+        public void Call()
+        {
+            ((Action<int>)Delegate.CreateDelegate(typeof(Action<int>), target, method))(argument);
+        }
+    }
+
     // ---------- the player (headset, hands, controllers) ----------
 
     static void BuildPlayer()
