@@ -53,16 +53,17 @@ public static class Commands
                     Say(toggle.Click() ? words[1] + " is " + (toggle.isOn ? "on" : "off") : words[1] + " is not interactable");
                     break;
                 case "touch":
+                    Collider a = ColliderOf(words[1]), b = ColliderOf(words[2]);
                     if (words[1] == "right" || words[1] == "left")
                     {
                         // a hand that touches an object is where the object is
-                        Lookup(words[1]).transform.position = ColliderOf(words[2]).transform.position;
+                        a.transform.position = b.transform.position;
                     }
-                    if (Physics.GetIgnoreCollision(ColliderOf(words[1]), ColliderOf(words[2])))
+                    if (Physics.GetIgnoreCollision(a, b))
                     {
                         Say(words[1] + " and " + words[2] + " ignore each other");
                     }
-                    PlayerLoop.TriggerEnter(ColliderOf(words[1]), ColliderOf(words[2]));
+                    PlayerLoop.TriggerEnter(a, b);
                     break;
                 case "leave":
                     PlayerLoop.TriggerExit(ColliderOf(words[1]), ColliderOf(words[2]));
