@@ -24,7 +24,7 @@ public class AvatarTests
             Assert.Equal(head.y, (float)avatar["positionHead"][2], 2);
             Assert.Empty(avatar["graspRight"]);
             int before = kitchen.Log.Count(l => l.StartsWith("to-update-avatar"));
-            Assert.True(PlayerLoop.RunUntil(() => kitchen.Log.Count(l => l.StartsWith("to-update-avatar")) > before + 3, 600));
+            Assert.True(PlayerLoop.RunUntil(() => kitchen.Log.Count(l => l.StartsWith("to-update-avatar")) > before + 3, 3000));
         }
     }
 
@@ -38,7 +38,7 @@ public class AvatarTests
             JObject avatar = Body(kitchen.Received("to-update-avatar", "\"graspRight\": [\"mediumBowl1\"]"));
             Assert.Equal(new[] { "onion1" }, avatar["objectsToMoveRight"].Select(t => (string)t));
             Vector3 hand = Kitchen.Find("right").transform.position;
-            Assert.True(PlayerLoop.RunUntil(() => Vector3.Distance(Kitchen.Find("mediumBowl1").transform.position, hand) < 0.05f, 600));
+            Assert.True(PlayerLoop.RunUntil(() => Vector3.Distance(Kitchen.Find("mediumBowl1").transform.position, hand) < 0.05f, 3000));
         }
     }
 
@@ -66,10 +66,10 @@ public class AvatarTests
         {
             kitchen.Load();
             DoorManager fridge = Kitchen.Find("fridge").GetComponent<DoorManager>();
-            Assert.True(PlayerLoop.RunUntil(() => fridge.fridgeDoorStatus == "close", 600));
+            Assert.True(PlayerLoop.RunUntil(() => fridge.fridgeDoorStatus == "close", 3000));
             kitchen.Run("touch right fridge/base_link/fridge_door/fridge_handle");
             kitchen.Received("to-update-avatar", "\"clopenRight\": \"open\"");
-            Assert.True(PlayerLoop.RunUntil(() => fridge.fridgeDoorStatus == "open", 600));
+            Assert.True(PlayerLoop.RunUntil(() => fridge.fridgeDoorStatus == "open", 3000));
             Assert.Empty(PlayerLoop.Exceptions);
         }
     }

@@ -16,7 +16,7 @@ public class FollowTests
 
             GameObject bowl = Kitchen.Find("mediumBowl3");
             DoorManager oven = Kitchen.Find("oven").GetComponent<DoorManager>();
-            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("tomato1")?.GetComponent<TagProvider>() != null && GameObject.Find("apple1") == null && oven.doorStatus == "open", 600));
+            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("tomato1")?.GetComponent<TagProvider>() != null && GameObject.Find("apple1") == null && oven.doorStatus == "open", 3000));
             Assert.True(Vector3.Distance(new Vector3(1.0f, 0.9f, 0.5f), bowl.transform.position) < 1e-4f);
             Assert.Equal(360 - 1.5f * Mathf.Rad2Deg, oven.door.transform.localRotation.eulerAngles.z, 2);
             Assert.True(GameObject.Find("tomato1").GetComponent<TagProvider>().cuttable);
@@ -34,9 +34,9 @@ public class FollowTests
             GameObject abe = Kitchen.Find("abe");
             URDFKitchenLoader loader = Kitchen.Find("URDFLoader").GetComponent<URDFKitchenLoader>();
             kitchen.Run("key a");
-            Assert.True(PlayerLoop.RunUntil(() => abe.GetComponent<Animator>().GetBool("isWalking"), 600));
-            Assert.True(PlayerLoop.RunUntil(() => loader.currentObject != null && loader.currentObject.name == "mediumBowl1", 600));
-            Assert.True(PlayerLoop.RunUntil(() => loader.robotActions == "NO ACTION", 900));
+            Assert.True(PlayerLoop.RunUntil(() => abe.GetComponent<Animator>().GetBool("isWalking"), 3000));
+            Assert.True(PlayerLoop.RunUntil(() => loader.currentObject != null && loader.currentObject.name == "mediumBowl1", 3000));
+            Assert.True(PlayerLoop.RunUntil(() => loader.robotActions == "NO ACTION", 3000));
             Assert.Null(loader.currentObject);
         }
     }

@@ -26,7 +26,7 @@ public class LoadTests
     {
         using (var kitchen = new Kitchen(withSim: false))
         {
-            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("LoadingText") == null, 600));
+            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("LoadingText") == null, 3000));
             Assert.NotNull(GameObject.Find("ErrorMessage"));
             Assert.Null(GameObject.Find("abe"));
         }

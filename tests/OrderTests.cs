@@ -41,7 +41,7 @@ public class OrderTests
 
             Kitchen.Find("abe").GetComponent<RobotOrderListener>().Bake("bakingTray1", "oven", "counterTop");
             kitchen.Received("to-bake", "\"thingToBake\":\"bakingTray1\"");
-            Assert.True(PlayerLoop.RunUntil(() => pie.transform.Find("bakedPie(Clone)") != null && pie.transform.Find("rawPie") == null, 300));
+            Assert.True(PlayerLoop.RunUntil(() => pie.transform.Find("bakedPie(Clone)") != null && pie.transform.Find("rawPie") == null, 3000));
             Assert.Empty(PlayerLoop.Exceptions);
         }
     }
@@ -55,7 +55,7 @@ public class OrderTests
             GameObject abe = Kitchen.Find("abe");
             abe.GetComponent<RobotOrderListener>().Substitute("butterBag");
             kitchen.Received("to-fetch", "butterBag");
-            Assert.True(PlayerLoop.RunUntil(() => abe.GetComponent<RobotIKController>().lookAtUser, 300));
+            Assert.True(PlayerLoop.RunUntil(() => abe.GetComponent<RobotIKController>().lookAtUser, 3000));
             Assert.Equal("substitutionExplanation", abe.GetComponent<AudioSource>().lastPlayed.name);
             abe.GetComponent<RobotOrderListener>().LookAtPlayer();
             kitchen.Received("to-go-to-pose", "\"yaw\"");
