@@ -16,9 +16,12 @@ public class AffordanceMenuTests
         {
             kitchen.Load();
             kitchen.Run("wait 1");
-            kitchen.Run("point mediumBowl1", "click TransferButton(Clone)", "point mediumBowl2");
+            kitchen.Run("point mediumBowl1", "click TransferButton(Clone)", "point whisk", "point mediumBowl2");
             kitchen.Received("to-transfer", "\"containerWithInputIngredients\":\"mediumBowl1\"", "\"targetContainer\":\"mediumBowl2\"");
+            Assert.Single(kitchen.Log, l => l.StartsWith("to-transfer "));
             Assert.False(Kitchen.Find("AffordanceMenuHolder/AffordanceMenu").activeSelf);
+            kitchen.Run("point whisk");
+            Assert.True(Kitchen.Find("AffordanceMenuHolder/AffordanceMenu").activeSelf);
             Assert.Empty(PlayerLoop.Exceptions);
         }
     }
@@ -68,7 +71,7 @@ public class AffordanceMenuTests
                 JObject bake = Sent(kitchen, "to-bake", i + 1);
                 Assert.Equal(("bakingTray1", "oven", "counterTop"), ((string)bake["thingToBake"], (string)bake["oven"], (string)bake["inputDestinationContainer"]));
             }
-            string[] fries = { "Stove kitchenStove counterTop pot1", "Target counterTop pot1 kitchenStove", "Container pot1 kitchenStove counterTop" };
+            string[] fries = { "Stove kitchenStove counterTop pot1", "Stove kitchenStove pot1 counterTop", "Container pot1 kitchenStove counterTop" };
             for (int i = 0; i < fries.Length; i++)
             {
                 Order(kitchen, fries[i], "Fry");

@@ -98,11 +98,11 @@ public class BakeButton : AffButton
                     if (hltr != null) hltr.enabled = false;
                     x.GetComponent<AffordanceHighlighter>().ToggleHighlight(true);
                 }
-            }
-            else
-            {
-                Oculus.Interaction.RayInteractable ri = x.GetComponent<Oculus.Interaction.RayInteractable>();
-                if (ri != null) ri.enabled = false;
+                else
+                {
+                    Oculus.Interaction.RayInteractable ri = x.GetComponent<Oculus.Interaction.RayInteractable>();
+                    if (ri != null) ri.enabled = false;
+                }
             }
         }
     }

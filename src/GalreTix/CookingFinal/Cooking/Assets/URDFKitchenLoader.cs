@@ -728,7 +728,7 @@ public class URDFKitchenLoader : MonoBehaviour
                 ColliderSurface colliderSurface = meshCollider.gameObject.AddComponent<ColliderSurface>();
                 colliderSurface._collider = meshCollider;
 
-                var rayInteractable = meshCollider.gameObject.AddComponent<RayInteractable>();
+                var rayInteractable = robotObject.AddComponent<RayInteractable>();
                 rayInteractable._surface = colliderSurface;
                 rayInteractable.Surface = rayInteractable._surface as Oculus.Interaction.Surfaces.ISurface;
 
@@ -856,7 +856,7 @@ public class URDFKitchenLoader : MonoBehaviour
                     ColliderSurface colliderSurface = meshCollider.gameObject.AddComponent<ColliderSurface>();
                     colliderSurface._collider = meshCollider;
 
-                    var rayInteractable = meshCollider.gameObject.AddComponent<RayInteractable>();
+                    var rayInteractable = robotObject.AddComponent<RayInteractable>();
                     rayInteractable._surface = colliderSurface;
                     rayInteractable.Surface = rayInteractable._surface as Oculus.Interaction.Surfaces.ISurface;
 
