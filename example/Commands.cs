@@ -58,6 +58,7 @@ public static class Commands
                     {
                         // a hand that touches an object is where the object is
                         a.transform.position = b.transform.position;
+                        a.GetComponent<KitchenScene.TrackedHand>().position = a.transform.localPosition;
                     }
                     if (Physics.GetIgnoreCollision(a, b))
                     {
@@ -92,7 +93,7 @@ public static class Commands
                     break;
             }
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is ArgumentException || e is FormatException || e is NullReferenceException)
+        catch (Exception e) when (e is IndexOutOfRangeException || e is InvalidOperationException || e is ArgumentException || e is FormatException || e is NullReferenceException)
         {
             Say("cannot do that: " + e.Message);
         }

@@ -158,6 +158,25 @@ public static partial class KitchenScene
 
     // ---------- the player (headset, hands, controllers) ----------
 
+    // Stands for the headset's hand tracking: each frame, before the scripts run, the hand gets its tracked pose back
+    public class TrackedHand : MonoBehaviour
+    {
+        public Vector3 position;
+        public Quaternion rotation;
+
+        void Awake()
+        {
+            position = transform.localPosition;
+            rotation = transform.localRotation;
+        }
+
+        void Update()
+        {
+            transform.localPosition = position;
+            transform.localRotation = rotation;
+        }
+    }
+
     static void BuildPlayer()
     {
         GameObject player = Root("PlayerController");
@@ -173,6 +192,7 @@ public static partial class KitchenScene
             GameObject hand = Child(space, side == "right" ? "RightHand" : "LeftHand");
             hand.tag = side == "right" ? "RightHand" : "LeftHand";
             hand.transform.localPosition = new Vector3(side == "right" ? 0.25f : -0.25f, 1.2f, 0.3f);
+            Add<TrackedHand>(hand);
             Add<SphereCollider>(hand).isTrigger = true;
             simGrabDetector detector = Add<simGrabDetector>(hand);
             detector.side = side;

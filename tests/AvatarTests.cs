@@ -25,6 +25,9 @@ public class AvatarTests
             Assert.Empty(avatar["graspRight"]);
             int before = kitchen.Log.Count(l => l.StartsWith("to-update-avatar"));
             Assert.True(PlayerLoop.RunUntil(() => kitchen.Log.Count(l => l.StartsWith("to-update-avatar")) > before + 3, 3000));
+            // hands held still keep their orientation from one sync to the next
+            var syncs = kitchen.Log.Where(l => l.StartsWith("to-update-avatar")).Skip(before).Select(Body).ToList();
+            Assert.Single(syncs.Select(s => s["orientationRight"].ToString() + s["orientationLeft"]).Distinct());
         }
     }
 
