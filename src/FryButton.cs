@@ -40,7 +40,7 @@ public class FryButton : AffButton
             TagProvider script = block.GetComponent<TagProvider>();
             if (script != null)
             {
-                if (!script.canContain || !script.graspable || !script.canBake || block.name == itemName) // deactivate if != container
+                if ((!script.canContain || !script.graspable || !script.canBake) && !script.canFry || block.name == itemName) // deactivate if != container
                 {
                     RayInteractable clickDetector = block.GetComponent<RayInteractable>();
                     if (clickDetector != null)

@@ -71,7 +71,7 @@ public class AffordanceMenuTests
                 JObject bake = Sent(kitchen, "to-bake", i + 1);
                 Assert.Equal(("bakingTray1", "oven", "counterTop"), ((string)bake["thingToBake"], (string)bake["oven"], (string)bake["inputDestinationContainer"]));
             }
-            string[] fries = { "Stove kitchenStove counterTop pot1", "Stove kitchenStove pot1 counterTop", "Container pot1 kitchenStove counterTop" };
+            string[] fries = { "Stove kitchenStove counterTop pot1", "Target counterTop pot1 kitchenStove", "Container pot1 kitchenStove counterTop" };
             for (int i = 0; i < fries.Length; i++)
             {
                 Order(kitchen, fries[i], "Fry");
