@@ -57,7 +57,7 @@ public class AffordanceMenuTests
     }
 
     [Fact]
-    public void BakeAndFryTakeTheirPartsInAnyRoleOrder()
+    public void BakeAndFryTakeTheirPartsInAnyRoleOrderAndWashTakesItsThingThenItsDestination()
     {
         using (var kitchen = new Kitchen())
         {
@@ -78,6 +78,11 @@ public class AffordanceMenuTests
                 JObject fry = Sent(kitchen, "to-fry", i + 1);
                 Assert.Equal(("pot1", "kitchenStove"), ((string)fry["thingToFry"], (string)fry["stoveToFryOn"]));
             }
+            kitchen.Run("wait 1", "point sink", "click WashButton(Clone)", "point broccoli1", "point mediumBowl2");
+            JObject wash = Sent(kitchen, "to-wash", 1);
+            Assert.Equal(("broccoli1", "mediumBowl2"), ((string)wash["thingToWash"], (string)wash["inputDestinationContainer"]));
+            Assert.Single(kitchen.Log, l => l.StartsWith("to-wash "));
+            Assert.False(Kitchen.Find("AffordanceMenuHolder/AffordanceMenu").activeSelf);
             Assert.Empty(PlayerLoop.Exceptions);
         }
     }

@@ -171,6 +171,7 @@ namespace Oculus.Interaction
 
             if (menu.currentOrder == "wash" && menu.orderParts.Count == 2)
             {
+                menu.reactivateRaycastClick();
                 foreach (GameObject button in menu.currentButtons)
                 {
                     WashButton washButton = button.GetComponent<WashButton>();
