@@ -93,9 +93,10 @@ public static class Commands
                     break;
             }
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is InvalidOperationException || e is ArgumentException || e is FormatException || e is NullReferenceException)
+        catch (Exception e) when (e is IndexOutOfRangeException || e is InvalidOperationException || e is ArgumentException || e is FormatException || e is NullReferenceException
+            || e is InvalidCastException || e is TargetInvocationException)
         {
-            Say("cannot do that: " + e.Message);
+            Say("cannot do that: " + (e.InnerException ?? e).Message);
         }
         return true;
     }

@@ -92,7 +92,7 @@ public class BakeButton : AffButton
             if (tp != null)
             {
                 // We only want to activate bake targets and bakeable containers
-                if (((tp.canContain && !tp.graspable) || (tp.canContain && tp.graspable)) && x.name != itemName)
+                if (((tp.canContain && !tp.graspable) || (tp.canContain && tp.graspable && tp.canBake)) && x.name != itemName)
                 {
                     RobotHighlighter hltr = x.GetComponent<RobotHighlighter>();
                     if (hltr != null) hltr.enabled = false;

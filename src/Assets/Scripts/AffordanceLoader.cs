@@ -30,6 +30,7 @@ public class AffordanceLoader : MonoBehaviour
     public Queue<float> averageAgentLoad = new Queue<float>();
     public string robotActions = "NO ACTION";
     private bool firstUpdateDone = false;
+    private bool updateUnderWay = false;
 
     public simGrabDetector rightDetector;
     public simGrabDetector leftDetector;
@@ -110,6 +111,9 @@ public class AffordanceLoader : MonoBehaviour
     void loadFinish()
     {
         Debug.Log("LoadFinishedEvent Triggered!");
+        constraint = rightHandTarget.parent.GetComponent<ChainIKConstraint>();
+        chestConstraint = chestTarget.parent.GetComponent<MultiAimConstraint>();
+        neckConstraint = neckTarget.parent.GetComponent<MultiAimConstraint>();
         loadFinished = true;
     }
 
@@ -117,8 +121,9 @@ public class AffordanceLoader : MonoBehaviour
     void Update()
     {
 
-        if (loadFinished)
+        if (loadFinished && !updateUnderWay)
         {
+            updateUnderWay = true;
             UnityWebRequest www = UnityWebRequest.Put("http://localhost:54321/abe-sim-command/to-get-state-updates", "{}");
             www.method = "POST";
             www.SetRequestHeader("Content-Type", "application/json");
@@ -187,6 +192,7 @@ public class AffordanceLoader : MonoBehaviour
         {
             Debug.Log("Network error has occured: " + req.GetResponseHeader(""));
             req.Dispose();
+            updateUnderWay = false;
             yield break;
         }
 
@@ -202,6 +208,7 @@ public class AffordanceLoader : MonoBehaviour
         yield return updateKitchenPartial(updatesToKitchen);
         firstUpdateDone = true;
         req.Dispose();
+        updateUnderWay = false;
     }
 
     //Update the kitchen using partial updates (only a subset of objects might be captured in an update)
@@ -373,7 +380,8 @@ public class AffordanceLoader : MonoBehaviour
             {
                 //Attach location to its parent
                 var toParent = GameObject.Find(attributeObject.at);
-                simObject.transform.SetParent(toParent.transform);
+                if (toParent != null)
+                    simObject.transform.SetParent(toParent.transform);
             }
         }
     }
@@ -420,6 +428,12 @@ public class AffordanceLoader : MonoBehaviour
             yield return getObjectInfo(name, robotObject);
 
             TagProvider tags = robotObject.GetComponent<TagProvider>();
+            if (tags == null)
+            {
+                // No dispositions from abe-sim: the next update loads the object again
+                Destroy(robotObject);
+                yield break;
+            }
             robotObject.SetActive(false);
 
             //Add rigidbody and interaction

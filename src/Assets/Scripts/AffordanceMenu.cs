@@ -794,6 +794,7 @@ public class AffordanceMenu : MonoBehaviour
         {
             Destroy(button);
         }
+        currentButtons.Clear();
 
         orderParts = new List<string>();
 
@@ -808,7 +809,7 @@ public class AffordanceMenu : MonoBehaviour
         {
             Destroy(button);
         }
-
+        currentButtons.Clear();
 
         orderParts = new List<string>();
 

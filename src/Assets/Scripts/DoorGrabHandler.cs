@@ -78,9 +78,9 @@ public class DoorGrabHandler : MonoBehaviour
         yield return req.SendWebRequest();
 
 
-        if (req.result == UnityWebRequest.Result.ProtocolError)
+        if (req.result != UnityWebRequest.Result.Success)
         {
-                Debug.Log("Network error has occured: " + req.GetResponseHeader(""));
+                Debug.Log("Network error has occured: " + req.error);
         }
         Debug.Log(req.downloadHandler.text);
         req.Dispose();

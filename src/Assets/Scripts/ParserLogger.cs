@@ -61,7 +61,7 @@ public class ParserLogger : MonoBehaviour
         }
         parserJson += "]";
 
-        StreamWriter writer = File.AppendText("C:\\Users\\minevo\\Desktop\\parserJson.txt");
+        StreamWriter writer = File.AppendText("parserJson.txt");
         writer.WriteLine(parserJson);
         writer.Close();
     }

@@ -2,6 +2,7 @@ using Oculus.Interaction;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.XR;
@@ -98,9 +99,9 @@ public class QuavovikController : MonoBehaviour
                         String tempOrientationString = gripData["bananaLeft"][1];
                         string[] tempPositionNums = tempPositionString.Split(",");
                         string[] tempOrientationNums = tempOrientationString.Split(",");
-                        float gummyPositionX = float.Parse(tempPositionNums[0].Replace(".", ","));
-                        float gummyPositionY = float.Parse(tempPositionNums[1].Replace(".", ","));
-                        float gummyPositionZ = float.Parse(tempPositionNums[2].Replace(".", ","));
+                        float gummyPositionX = float.Parse(tempPositionNums[0], CultureInfo.InvariantCulture);
+                        float gummyPositionY = float.Parse(tempPositionNums[1], CultureInfo.InvariantCulture);
+                        float gummyPositionZ = float.Parse(tempPositionNums[2], CultureInfo.InvariantCulture);
                         Vector3 gummyPosition = new Vector3(gummyPositionX, gummyPositionY, gummyPositionZ);
                         Vector3 gummyGraspPosition = rightHandGrasp.transform.position;
                         Vector3 pybulletPosition = unityToPybulletPosition(gummyGraspPosition);
@@ -126,15 +127,15 @@ public class QuavovikController : MonoBehaviour
                             heldObjectsContained += contained;
                             heldObjectsContained += "\",";
                         }
-                        if (heldObjectsContained.Length > 1) 
-                        {
-                            heldObjectsContained = heldObjectsContained.Substring(0, heldObjectsContained.Length - 1);
-                        }
                     }
 
                     grasp += "\"";
                     grasp += o;
                     grasp += "\",";
+                }
+                if (heldObjectsContained.EndsWith(",")) 
+                {
+                    heldObjectsContained = heldObjectsContained.Substring(0, heldObjectsContained.Length - 1);
                 }
 
                 grasp = grasp.Substring(0, grasp.Length - 1);
@@ -180,15 +181,15 @@ public class QuavovikController : MonoBehaviour
                             contains += contained;
                             contains += "\",";
                         }
-                        if (contains.Length > 1)
-                        {
-                            contains = contains.Substring(0, contains.Length - 1);
-                        }
                     }
 
                     graspLeft += "\"";
                     graspLeft += o;
                     graspLeft += "\",";
+                }
+                if (contains.EndsWith(","))
+                {
+                    contains = contains.Substring(0, contains.Length - 1);
                 }
 
                 graspLeft = graspLeft.Substring(0, graspLeft.Length - 1);

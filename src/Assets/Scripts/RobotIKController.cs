@@ -53,6 +53,7 @@ public class RobotIKController : MonoBehaviour
     {
         GameObject[] gos;
         gos = GameObject.FindGameObjectsWithTag("simObject");
+        distance = 1000f;
         foreach(GameObject go in gos)
         {
             tagProvider = go.GetComponent<TagProvider>();

@@ -79,7 +79,7 @@ public class simClopenDetectorObject : MonoBehaviour
             //check if simulated door
             if (dm.door != null)
             {
-                quavovikController.clopenStatusLeft = dm.doorStatus;
+                quavovikController.clopenStatusLeft = dm.doorStatus == "open" ? "close" : "open";
             }
 
             //check if simulated fridge/freezer
@@ -87,11 +87,11 @@ public class simClopenDetectorObject : MonoBehaviour
             {
                 if (objectName == "freezer")
                 {
-                    quavovikController.clopenStatusLeft = dm.freezerDoorStatus;
+                    quavovikController.clopenStatusLeft = dm.freezerDoorStatus == "open" ? "close" : "open";
                 }
                 else if (objectName == "fridge")
                 {
-                    quavovikController.clopenStatusLeft = dm.fridgeDoorStatus;
+                    quavovikController.clopenStatusLeft = dm.fridgeDoorStatus == "open" ? "close" : "open";
                 }
             }
         }
@@ -102,8 +102,10 @@ public class simClopenDetectorObject : MonoBehaviour
     {
         var linkObj = gameObject.GetComponent<Oculus.Interaction.AffordanceEventHandler>().parentObj;
 
-        quavovikController.clopenStatusRight = "";
-        quavovikController.clopenStatusLeft = "";
+        if (other.gameObject.tag == "RightHand")
+            quavovikController.clopenStatusRight = "";
+        if (other.gameObject.tag == "LeftHand")
+            quavovikController.clopenStatusLeft = "";
     }
 
 }

@@ -58,9 +58,9 @@ public class URDFDoorGrabHandler : MonoBehaviour
   private System.Collections.IEnumerator onResponse(UnityWebRequest req)
   {
     yield return req.SendWebRequest();
-    if (req.result == UnityWebRequest.Result.ConnectionError)
+    if (req.result != UnityWebRequest.Result.Success)
     {
-      Debug.Log("Network error has occured: " + req.GetResponseHeader(""));
+      Debug.Log("Network error has occured: " + req.error);
     }
     Debug.Log(req.downloadHandler.text);
     req.Dispose();

@@ -96,7 +96,7 @@ public class RobotUpdates
     {
         public Target target { get; set; }
         public OrientationInLink orientationInLink { get; set; }
-        public OrientationInLink positionInLink { get; set; }
+        public PositionInLink positionInLink { get; set; }
     }
 
     public class OrientationInLink

@@ -78,7 +78,8 @@ public class URDFKitchenLoader : MonoBehaviour
         string path = Path.Combine(Directory.GetCurrentDirectory(), "config.txt");
         Debug.Log("PATH = " + path);
         StreamReader reader = new StreamReader(path);
-        pathPrefix = reader.ReadToEnd();
+        pathPrefix = reader.ReadToEnd().TrimEnd('\r', '\n');
+        reader.Close();
         Debug.Log("Read abe_sim location from config file");
     }
 
@@ -230,8 +231,8 @@ public class URDFKitchenLoader : MonoBehaviour
             if (moveReq.result == UnityWebRequest.Result.ConnectionError)
             {
                 Debug.Log("TO-GO-TO-POSE Network error: " + moveReq.GetResponseHeader(""));
-                moveReq.Dispose();
             }
+            moveReq.Dispose();
 
         }
 
@@ -272,7 +273,7 @@ public class URDFKitchenLoader : MonoBehaviour
         neckTarget = abe.transform.Find("Rig1").Find("IKNeck").Find("IKNeck_target");
         chestTarget = abe.transform.Find("Rig1").Find("IKChest").Find("IKChest_target");
 
-        if (GameObject.Find("PowerShellLogger") != null)
+        if (powerShellLogger != null)
         {
             powerShellLogger.SetActive(true);
         }
@@ -509,7 +510,7 @@ public class URDFKitchenLoader : MonoBehaviour
                                         gameObject.transform.position = position;
                                     }
                                     objectString+="[";
-                                    string positionString = string.Join(";", kitchenObject.position.ToArray());
+                                    string positionString = kitchenObject.position == null ? "" : string.Join(";", kitchenObject.position.ToArray());
                                     positionString = positionString.Replace(',','.');
                                     positionString = positionString.Replace(';',',');
                                     objectString += positionString;
@@ -518,7 +519,7 @@ public class URDFKitchenLoader : MonoBehaviour
                                         Quaternion orientation = convertRotation(kitchenObject.orientation);
                                         gameObject.transform.rotation = orientation;
                                     }
-                                    string orientationString = string.Join(";", kitchenObject.orientation.ToArray());
+                                    string orientationString = kitchenObject.orientation == null ? "" : string.Join(";", kitchenObject.orientation.ToArray());
                                     orientationString = orientationString.Replace(',','.');
                                     orientationString = orientationString.Replace(';',',');
                                     objectString+=orientationString;
@@ -653,7 +654,10 @@ public class URDFKitchenLoader : MonoBehaviour
             if (attribute.at != null)
             {
                 GameObject parent = GameObject.Find(attribute.at);
-                kitchenObject.transform.SetParent(parent.transform);
+                if (parent != null)
+                {
+                    kitchenObject.transform.SetParent(parent.transform);
+                }
             }
         }
 
@@ -702,6 +706,9 @@ public class URDFKitchenLoader : MonoBehaviour
             {
                 Debug.Log("TO-GET-OBJECT-CONSTANTS Network error: " + objReq.GetResponseHeader(""));
                 objReq.Dispose();
+                // Without its dispositions the object is not built: the next update loads it again
+                Destroy(robotObject);
+                yield break;
             }
             else
             {

@@ -225,7 +225,8 @@ public void LookAtPlayer()
     var quavovikPosition2D = new Vector2(quavovikPosition[0], quavovikPosition[1]);
     var currentX = quavovikPosition2D[0].ToString().Replace(",",".");
     var currentY = quavovikPosition2D[1].ToString().Replace(",", ".");
-    var angle = Vector3.Angle(GameObject.Find("PlayerController").transform.position - transform.position, transform.forward);
+    var playerPosition = unityToPybulletPosition(GameObject.Find("PlayerController").transform.position);
+    var angle = Mathf.Atan2(playerPosition[1] - quavovikPosition[1], playerPosition[0] - quavovikPosition[0]);
 
     var stringAngle = angle.ToString().Replace(",", ".");
     string json = "{" +
