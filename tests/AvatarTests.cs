@@ -52,11 +52,18 @@ public class AvatarTests
         {
             kitchen.Load();
             QuavovikController quavovik = Kitchen.Find("PlayerController").GetComponent<QuavovikController>();
+            DoorManager fridge = Kitchen.Find("fridge").GetComponent<DoorManager>();
+            Assert.True(PlayerLoop.RunUntil(() => fridge.fridgeDoorStatus == "close", 3000));
             kitchen.Run("touch left whisk", "trigger PrimaryHandTrigger 1");
             kitchen.Received("to-update-avatar", "\"graspLeft\": [\"whisk\"]");
             kitchen.Run("leave left whisk", "touch right fridge/base_link/fridge_door/fridge_handle");
             Assert.Empty(quavovik.leftHandGraspable);
             Assert.Equal("open", quavovik.clopenStatusRight);
+            // either hand on the closed door's handle opens it; leaving clears only that hand's intent
+            kitchen.Run("touch left fridge/base_link/fridge_door/fridge_handle");
+            Assert.Equal("open", quavovik.clopenStatusLeft);
+            kitchen.Run("leave left fridge/base_link/fridge_door/fridge_handle");
+            Assert.Equal(("open", ""), (quavovik.clopenStatusRight, quavovik.clopenStatusLeft));
             kitchen.Run("leave right fridge/base_link/fridge_door/fridge_handle");
             Assert.Equal("", quavovik.clopenStatusRight);
         }

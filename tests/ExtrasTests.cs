@@ -90,8 +90,9 @@ public class ExtrasTests
     {
         using (var kitchen = new Kitchen())
         {
+            string file = Path.Combine(KitchenScene.SourceFolder(), "parserJson.txt");
+            File.Delete(file);
             kitchen.Run("wait 1", "call ParserLogger ParserLogger logEvent studyCup", "key p", "wait 1");
-            string file = Path.Combine(KitchenScene.SourceFolder(), "C:\\Users\\minevo\\Desktop\\parserJson.txt");
             JObject written = (JObject)JArray.Parse(File.ReadAllLines(file).Last()).Single();
             Assert.Equal("studyCup", (string)written["grabbedItem"]);
             Assert.Equal(Kitchen.Find("right").transform.position.y, (float)written["rightHandPosition"]["y"], 3);

@@ -57,8 +57,14 @@ public class OrderTests
             kitchen.Received("to-fetch", "butterBag");
             Assert.True(PlayerLoop.RunUntil(() => abe.GetComponent<RobotIKController>().lookAtUser, 3000));
             Assert.Equal("substitutionExplanation", abe.GetComponent<AudioSource>().lastPlayed.name);
+            // once abe has done fetching, it turns to face the user
+            while (Newtonsoft.Json.Linq.JObject.Parse(Kitchen.Sim("to-get-state-updates", "{}"))["response"]["abeActions"].HasValues)
+            {
+            }
             abe.GetComponent<RobotOrderListener>().LookAtPlayer();
             kitchen.Received("to-go-to-pose", "\"yaw\"");
+            Transform player = Kitchen.Find("PlayerController").transform;
+            Assert.True(PlayerLoop.RunUntil(() => Vector3.Angle(abe.transform.forward, Vector3.Scale(player.position - abe.transform.position, new Vector3(1, 0, 1))) < 1, 3000));
             abe.GetComponent<RobotOrderListener>().Location();
             kitchen.Received("to-get-location");
         }

@@ -99,16 +99,24 @@ public class SteerTests
         {
             kitchen.Load();
             GameObject abe = Kitchen.Find("abe");
-            kitchen.Run("call abe RobotIKController NearestObejct");
-            GameObject picked = abe.GetComponent<RobotIKController>().grabbedRightHand;
-            Assert.True(picked.GetComponent<TagProvider>().graspable);
-            float distance = Vector3.Distance(picked.transform.position, abe.transform.position);
-            foreach (GameObject other in GameObject.FindGameObjectsWithTag("simObject"))
+            GameObject first = null;
+            // a second search, after the nearest object has gone far away, picks the one nearest now
+            for (int search = 0; search < 2; search++)
             {
-                if (other.GetComponent<TagProvider>().graspable)
+                kitchen.Run("call abe RobotIKController NearestObejct");
+                GameObject picked = abe.GetComponent<RobotIKController>().grabbedRightHand;
+                Assert.True(picked.GetComponent<TagProvider>().graspable && picked != first);
+                float distance = Vector3.Distance(picked.transform.position, abe.transform.position);
+                foreach (GameObject other in GameObject.FindGameObjectsWithTag("simObject"))
                 {
-                    Assert.True(Vector3.Distance(other.transform.position, abe.transform.position) >= distance);
+                    if (other.GetComponent<TagProvider>().graspable)
+                    {
+                        Assert.True(Vector3.Distance(other.transform.position, abe.transform.position) >= distance);
+                    }
                 }
+                first = picked;
+                Kitchen.Sim("to-set-object-pose", "{\"object\": \"" + picked.name + "\", \"position\": [20.0, 20.0, 0.9]}");
+                Assert.True(PlayerLoop.RunUntil(() => picked.transform.position.x < -19, 3000));
             }
         }
     }
