@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
@@ -101,4 +102,34 @@ public class FollowTests
             listener.Stop();
         }
     }
+
+    [Fact]
+    public void AffordanceLoaderFollowsTheSimulationWithOneStateRequestAtATime()
+    {
+        using (var kitchen = new Kitchen())
+        {
+            kitchen.Load();
+            Kitchen.Find("URDFLoader").GetComponent<URDFKitchenLoader>().StopAllCoroutines();
+            // the loader of the other scene, wired as its inspector would be
+            GameObject abe = Kitchen.Find("abe");
+            AffordanceLoader loader = new GameObject("AffordanceLoader").AddComponent<AffordanceLoader>();
+            loader.abe = abe;
+            loader.actualRightHand = Kitchen.Find("abe/Root/Ribs/Right_Shoulder_Joint_01/Right_Upper_Arm_Joint_01/Right_Forearm_Joint_01/Right_Wrist_Joint_01").transform;
+            loader.rightHandTarget = Kitchen.Find("abe/Rig1/IKRightHand/IKRightHand_target").transform;
+            loader.leftHandTarget = Kitchen.Find("abe/Rig1/IKLeftHand/IKLeftHand_target").transform;
+            loader.neckTarget = Kitchen.Find("abe/Rig1/IKNeck/IKNeck_target").transform;
+            loader.chestTarget = Kitchen.Find("abe/Rig1/IKChest/IKChest_target").transform;
+            Assert.True(PlayerLoop.RunUntil(() => kitchen.Output.Contains("LoadFinishedEvent Triggered!"), 3000));
+
+            // a new state request waits for the answer to the one before, which comes in a later frame
+            int before = kitchen.Log.Count;
+            PlayerLoop.RunFrames(30);
+            Thread.Sleep(500);
+            Assert.InRange(kitchen.Log.Skip(before).Count(l => l.StartsWith("to-get-state-updates")), 1, 15);
+            Kitchen.Sim("to-go-to-pose", "{\"position\": [1.5, 0.5], \"yaw\": 0}");
+            Assert.True(PlayerLoop.RunUntil(() => Vector3.Distance(new Vector3(-0.5f, 0, 1.5f), abe.transform.position) < 1e-4f, 3000));
+            Assert.Empty(PlayerLoop.Exceptions);
+        }
+    }
 }
+
