@@ -108,6 +108,12 @@ public class AffordanceLoader : MonoBehaviour
         req.Dispose();
     }
 
+    void OnDisable()
+    {
+        // A state request under way stops with the object; once it is back, Update sends a new one
+        updateUnderWay = false;
+    }
+
     void loadFinish()
     {
         Debug.Log("LoadFinishedEvent Triggered!");

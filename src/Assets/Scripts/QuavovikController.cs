@@ -133,7 +133,7 @@ public class QuavovikController : MonoBehaviour
                     grasp += o;
                     grasp += "\",";
                 }
-                if (heldObjectsContained.EndsWith(",")) 
+                if (heldObjectsContained.EndsWith(","))
                 {
                     heldObjectsContained = heldObjectsContained.Substring(0, heldObjectsContained.Length - 1);
                 }
