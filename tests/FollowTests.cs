@@ -1,6 +1,4 @@
-using System;
 using System.Linq;
-using System.Net;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json.Linq;
@@ -51,7 +49,6 @@ public class FollowTests
     public void AnUpdateWithoutAnOrientationAndAFailedConstantsRequestLeaveTheKitchenFollowing()
     {
         using (var kitchen = new Kitchen())
-        using (var listener = new HttpListener())
         {
             kitchen.Load();
             JObject state = JObject.Parse(Kitchen.Sim("to-get-state-updates", "{}"));
@@ -62,44 +59,28 @@ public class FollowTests
             updates["mediumBowl3"] = JObject.Parse("{\"position\": [0.5, -1.0, 0.9]}");
             updates["tomato1"] = JObject.Parse("{\"type\": \"Tomato\", \"position\": [1.5, 0.2, 0.95], \"orientation\": [0, 0, 0, 1], \"filename\": \"./urdf/vegetable.urdf\"}");
             int constantsAsked = 0;
-            listener.Prefixes.Add("http://localhost:54321/");
-            listener.Start();
-            new Thread(() =>
+            using (Kitchen.Serve(context =>
             {
-                while (listener.IsListening)
+                string command = context.Request.Url.AbsolutePath;
+                if (command.EndsWith("to-get-object-constants") && constantsAsked++ == 0)
                 {
-                    try
-                    {
-                        HttpListenerContext context = listener.GetContext();
-                        string command = context.Request.Url.AbsolutePath;
-                        if (command.EndsWith("to-get-object-constants") && constantsAsked++ == 0)
-                        {
-                            // the connection drops in the middle of the answer
-                            context.Response.ContentLength64 = 64;
-                            context.Response.OutputStream.Write(Encoding.UTF8.GetBytes("{\"response\""), 0, 11);
-                            context.Response.Abort();
-                            continue;
-                        }
-                        string answer = command.EndsWith("to-get-state-updates") ? state.ToString()
-                            : command.EndsWith("to-get-object-constants") ? "{\"response\": {\"dispositions\": {\"graspable\": true, \"cuttable\": true}}}"
-                            : "{\"response\": {}}";
-                        byte[] body = Encoding.UTF8.GetBytes(answer);
-                        context.Response.OutputStream.Write(body, 0, body.Length);
-                        context.Response.Close();
-                    }
-                    catch (Exception)
-                    {
-                        return;
-                    }
+                    // the connection drops in the middle of the answer
+                    context.Response.ContentLength64 = 64;
+                    context.Response.OutputStream.Write(Encoding.UTF8.GetBytes("{\"response\""), 0, 11);
+                    context.Response.Abort();
+                    return null;
                 }
-            }) { IsBackground = true }.Start();
-
-            Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("tomato1")?.GetComponent<TagProvider>() != null, 3000));
-            Assert.True(GameObject.Find("tomato1").GetComponent<TagProvider>().cuttable);
-            Assert.Equal(2, constantsAsked);
-            Assert.True(Vector3.Distance(new Vector3(1.0f, 0.9f, 0.5f), Kitchen.Find("mediumBowl3").transform.position) < 1e-4f);
-            Assert.Empty(PlayerLoop.Exceptions);
-            listener.Stop();
+                return command.EndsWith("to-get-state-updates") ? state.ToString()
+                    : command.EndsWith("to-get-object-constants") ? "{\"response\": {\"dispositions\": {\"graspable\": true, \"cuttable\": true}}}"
+                    : "{\"response\": {}}";
+            }))
+            {
+                Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("tomato1")?.GetComponent<TagProvider>() != null, 3000));
+                Assert.True(GameObject.Find("tomato1").GetComponent<TagProvider>().cuttable);
+                Assert.Equal(2, constantsAsked);
+                Assert.True(Vector3.Distance(new Vector3(1.0f, 0.9f, 0.5f), Kitchen.Find("mediumBowl3").transform.position) < 1e-4f);
+                Assert.Empty(PlayerLoop.Exceptions);
+            }
         }
     }
 

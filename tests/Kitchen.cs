@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -86,6 +89,37 @@ public sealed class Kitchen : IDisposable
             var answer = client.PostAsync("http://localhost:54321/abe-sim-command/" + command, new System.Net.Http.StringContent(body)).Result;
             return answer.Content.ReadAsStringAsync().Result;
         }
+    }
+
+    /// <summary>Answers on abe-sim's port in its place (once the stand-in has stopped): each request gets the text that
+    /// answer returns for it, or nothing more where answer returns null, having dealt with the request itself.</summary>
+    public static HttpListener Serve(Func<HttpListenerContext, string> answer)
+    {
+        var listener = new HttpListener();
+        listener.Prefixes.Add("http://localhost:54321/");
+        listener.Start();
+        new Thread(() =>
+        {
+            while (listener.IsListening)
+            {
+                try
+                {
+                    HttpListenerContext context = listener.GetContext();
+                    string text = answer(context);
+                    if (text != null)
+                    {
+                        byte[] body = Encoding.UTF8.GetBytes(text);
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                        context.Response.Close();
+                    }
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+            }
+        }) { IsBackground = true }.Start();
+        return listener;
     }
 
     public void Run(params string[] commands)

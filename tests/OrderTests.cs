@@ -1,7 +1,4 @@
-using System;
 using System.Net;
-using System.Text;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -74,33 +71,14 @@ public class OrderTests
     public void AnswerWithoutResponseTakesTheInvalidJsonBranch()
     {
         using (var kitchen = new Kitchen())
-        using (var listener = new HttpListener())
         {
             kitchen.Load();
             kitchen.StopSim();
-            listener.Prefixes.Add("http://localhost:54321/");
-            listener.Start();
-            new Thread(() =>
+            using (HttpListener listener = Kitchen.Serve(context => context.Request.Url.AbsolutePath.EndsWith("to-cut") ? "{\"error\": \"no such tool\"}" : "{}"))
             {
-                while (listener.IsListening)
-                {
-                    try
-                    {
-                        HttpListenerContext context = listener.GetContext();
-                        byte[] body = Encoding.UTF8.GetBytes(context.Request.Url.AbsolutePath.EndsWith("to-cut") ? "{\"error\": \"no such tool\"}" : "{}");
-                        context.Response.OutputStream.Write(body, 0, body.Length);
-                        context.Response.Close();
-                    }
-                    catch (Exception)
-                    {
-                        return;
-                    }
-                }
-            }) { IsBackground = true }.Start();
-
-            kitchen.Run("key m");
-            Assert.True(PlayerLoop.RunUntil(() => kitchen.Output.Contains("Invalid JSON structure: {\"error\": \"no such tool\"}"), 3000));
-            listener.Stop();
+                kitchen.Run("key m");
+                Assert.True(PlayerLoop.RunUntil(() => kitchen.Output.Contains("Invalid JSON structure: {\"error\": \"no such tool\"}"), 3000));
+            }
         }
     }
 }
