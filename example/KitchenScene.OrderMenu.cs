@@ -14,7 +14,7 @@ public static partial class KitchenScene
     {
         GameObject ui = Root("RobotOrderUI");
         RobotOrderMenu menu = Add<RobotOrderMenu>(ui);
-        // TransferToggle (of the Ornaments scripts) pairs Content1 with Content2 only: Bake's Content3 would have no other list
+        // TransferToggle pairs Content1 with Content2 only: Bake's Content3 would have no other list
         GameObject toggle = TogglePrefab("Toggle", false);
         GameObject transferToggle = TogglePrefab("TransferToggle", true);
 
