@@ -143,8 +143,7 @@ public static class Commands
 
     static void Point(string name)
     {
-        GameObject target = Lookup(name);
-        RayInteractable interactable = target.GetComponents<RayInteractable>().FirstOrDefault(r => r.enabled);
+        RayInteractable interactable = Lookup(name).GetComponents<RayInteractable>().FirstOrDefault(r => r.enabled);
         RayInteractor ray = KitchenScene.Hand("right").GetComponent<RayInteractor>();
         if (interactable == null)
         {

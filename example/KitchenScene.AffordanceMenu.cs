@@ -69,8 +69,7 @@ public static partial class KitchenScene
 
     static void BuildAffordanceMenu()
     {
-        GameObject holder = Root("AffordanceMenuHolder");
-        GameObject menuObject = Child(holder, "AffordanceMenu");
+        GameObject menuObject = Child(Root("AffordanceMenuHolder"), "AffordanceMenu");
         menuObject.SetActive(false);
         AffordanceMenu menu = Add<AffordanceMenu>(menuObject);
         foreach (var (field, script, calls) in MenuButtons)

@@ -106,8 +106,7 @@ public static partial class KitchenScene
         GameObject item = PlayerLoop.Prefab("FetchButton", g =>
         {
             Text(g, "ButtonText");
-            Button button = Add<Button>(g);
-            Wire(button.onClick, Add<FetchButton>(g), "robotFetch");
+            Wire(Add<Button>(g).onClick, Add<FetchButton>(g), "robotFetch");
         });
         return PlayerLoop.Prefab("FetchSubmenu", g =>
         {

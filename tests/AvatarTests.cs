@@ -3,7 +3,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 3 and 7: the avatar sync, grasping objects and opening doors by hand
+// The avatar sync, grasping objects and opening doors by hand
 public class AvatarTests
 {
     static JObject Body(string line)

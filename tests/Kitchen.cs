@@ -50,7 +50,7 @@ public sealed class Kitchen : IDisposable
         while (!condition())
         {
             if (clock.ElapsedMilliseconds > milliseconds) return false;
-            System.Threading.Thread.Sleep(10);
+            Thread.Sleep(10);
         }
         return true;
     }

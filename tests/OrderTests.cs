@@ -1,8 +1,7 @@
-using System.Net;
 using UnityEngine;
 using Xunit;
 
-// Job 4: keyboard orders reach abe-sim and their answers are handled
+// Keyboard orders reach abe-sim and their answers are handled
 public class OrderTests
 {
     [Fact]
@@ -74,7 +73,7 @@ public class OrderTests
         {
             kitchen.Load();
             kitchen.StopSim();
-            using (HttpListener listener = Kitchen.Serve(context => context.Request.Url.AbsolutePath.EndsWith("to-cut") ? "{\"error\": \"no such tool\"}" : "{}"))
+            using (Kitchen.Serve(context => context.Request.Url.AbsolutePath.EndsWith("to-cut") ? "{\"error\": \"no such tool\"}" : "{}"))
             {
                 kitchen.Run("key m");
                 Assert.True(PlayerLoop.RunUntil(() => kitchen.Output.Contains("Invalid JSON structure: {\"error\": \"no such tool\"}"), 3000));

@@ -37,7 +37,7 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        // Forgets the listeners of an earlier scene; PlayerLoop.Reset should call it.
+        // Forgets the listeners of an earlier scene; PlayerLoop.Reset calls it.
         internal static void Reset() { sceneLoaded = null; }
     }
 }
