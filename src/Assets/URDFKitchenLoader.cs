@@ -181,8 +181,8 @@ public class URDFKitchenLoader : MonoBehaviour
                 abeRobot.position[0] = abeRobot.jointPositions.world_to_base_x;
                 abeRobot.position[1] = abeRobot.jointPositions.base_x_to_base_y;
                 Vector3 abeVector = convertPosition(abeRobot.position);
-                Quaternion abeObject = convertRotation(abeRobot.orientation);
-                GameObject abe = Instantiate(robotPrefab, abeVector, abeObject);
+                Quaternion abeRotation = convertRotation(abeRobot.orientation);
+                GameObject abe = Instantiate(robotPrefab, abeVector, abeRotation);
                 abe.name = key;
                 abe.tag = "simObject";
                 AttributeProvider attributeProvider = abe.GetComponent<AttributeProvider>();
@@ -252,7 +252,7 @@ public class URDFKitchenLoader : MonoBehaviour
         
         Debug.LogError("Initial object load finished");
         // Save Abe in the URDFKitchenLoader for future use
-        abe = GameObject.Find("abe").gameObject;
+        abe = GameObject.Find("abe");
 
         // Initialize abeOffset to abe's starting position (after initalising thanks to instantiating)
         abeOffset = new Vector3(0,0,0);
@@ -327,7 +327,7 @@ public class URDFKitchenLoader : MonoBehaviour
 
 
                     Dictionary<string, object> updatesToKitchen = JsonConvert.DeserializeObject<Dictionary<string, object>>(kitchenState["updates"].ToString());
-                Dictionary<string, object>.KeyCollection kes = updatesToKitchen.Keys;
+                Dictionary<string, object>.KeyCollection keys = updatesToKitchen.Keys;
 
                 try
                 {
@@ -405,7 +405,7 @@ public class URDFKitchenLoader : MonoBehaviour
     }
 
     public IEnumerator updateKitchenPartial(Dictionary<string, object> updatesToKitchen){
-        Dictionary<string, object>.KeyCollection kes = updatesToKitchen.Keys;
+        Dictionary<string, object>.KeyCollection keys = updatesToKitchen.Keys;
 
                 // Destroy game objects that don't exist in lisp side
                 GameObject[] kitchenObjects = GameObject.FindGameObjectsWithTag("simObject");
@@ -419,7 +419,7 @@ public class URDFKitchenLoader : MonoBehaviour
 
                 string objectString = "";
                 // Update every single item
-                foreach (string key in kes){
+                foreach (string key in keys){
                     if(key == "quavovik"){
                         continue;
                     }
@@ -434,10 +434,10 @@ public class URDFKitchenLoader : MonoBehaviour
                             else{
                                 if(key == "abe"){
                                 Debug.Log("ABESTRING " + updatesToKitchen[key].ToString());
-                                RobotUpdates robots = JsonConvert.DeserializeObject<RobotUpdates>(updatesToKitchen[key].ToString());
+                                RobotUpdates robotUpdates = JsonConvert.DeserializeObject<RobotUpdates>(updatesToKitchen[key].ToString());
 				currentPosition = abe.transform.position;
 
-                                    List<double> rightHandList = robots.position.hand_right_roll;
+                                    List<double> rightHandList = robotUpdates.position.hand_right_roll;
                                     abeRightHand.transform.position = convertPosition(rightHandList);
                                     previousAbeOffset = abeOffset;
 
@@ -474,7 +474,7 @@ public class URDFKitchenLoader : MonoBehaviour
                                             chestConstraint.weight -= 0.1f * Time.deltaTime;
                                         } 
 
-                                        List<double> basePose = robots.position.@base;
+                                        List<double> basePose = robotUpdates.position.@base;
                                         Vector3 newPosition = convertPosition(basePose);
                                         Vector3 tempHolder = Vector3.MoveTowards(currentPosition, newPosition, 25 * Time.deltaTime);
                                         if (Vector3.Distance(rightHandTarget.transform.position, actualRightHand.transform.position) > 0.4){
@@ -488,10 +488,10 @@ public class URDFKitchenLoader : MonoBehaviour
                                         }
                                     }
 
-                                    Vector3 position = convertPosition(robots.position.@base);
+                                    Vector3 position = convertPosition(robotUpdates.position.@base);
 
                                     gameObject.transform.position = position;
-                                    gameObject.transform.rotation = convertRotation(robots.orientation.@base);
+                                    gameObject.transform.rotation = convertRotation(robotUpdates.orientation.@base);
 
                                     if (currentObject != null){
                                         rightHandTarget.position = currentObject.transform.position;
@@ -543,9 +543,9 @@ public class URDFKitchenLoader : MonoBehaviour
                                                 doorManager.doorStatus = "";
                                             }
 
-                                            double teta = kitchenObject.joints["base_to_door"] * Mathf.Rad2Deg;
+                                            double theta = kitchenObject.joints["base_to_door"] * Mathf.Rad2Deg;
 
-                                            doorManager.door.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, (float)-teta));
+                                            doorManager.door.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, (float)-theta));
 
                                             Debug.Log(kitchenObject.joints["base_to_door"]);
                                             Debug.Log("Object with door updating!");
@@ -568,8 +568,8 @@ public class URDFKitchenLoader : MonoBehaviour
                                             doorManager.fridgeDoorStatus = "";
                                         }
 
-                                        double teta = kitchenObject.joints["base_to_fridge_door"] * Mathf.Rad2Deg;
-                                        doorManager.fridgeDoor.transform.localRotation = Quaternion.Euler(new Vector3(0, -(float) teta, 0));
+                                        double theta = kitchenObject.joints["base_to_fridge_door"] * Mathf.Rad2Deg;
+                                        doorManager.fridgeDoor.transform.localRotation = Quaternion.Euler(new Vector3(0, -(float) theta, 0));
 
                                         if (kitchenObject.joints["base_to_freezer_door"] >= doorManager.freezerDoorOpenMin && kitchenObject.joints["base_to_freezer_door"] <= doorManager.freezerDoorOpenMax)
                                         {
@@ -584,8 +584,8 @@ public class URDFKitchenLoader : MonoBehaviour
                                             doorManager.freezerDoorStatus = "";
                                         }
 
-                                        teta = kitchenObject.joints["base_to_freezer_door"] * Mathf.Rad2Deg;
-                                        doorManager.freezerDoor.transform.localRotation = Quaternion.Euler(new Vector3(0, -(float)teta, 0));
+                                        theta = kitchenObject.joints["base_to_freezer_door"] * Mathf.Rad2Deg;
+                                        doorManager.freezerDoor.transform.localRotation = Quaternion.Euler(new Vector3(0, -(float)theta, 0));
 
                                     }
 
@@ -1045,7 +1045,7 @@ public class URDFKitchenLoader : MonoBehaviour
             Color tintColor = Color.green;
 
             robotLoadVisualiser2.GetComponent<Renderer>().material.EnableKeyword("_EMISSION");
-            float alpha = (float)aver / 10;
+            float alpha = aver / 10;
             robotLoadVisualiser2.GetComponent<Renderer>().material.SetColor("_EmissionColor", tintColor * aver / 100f);
 
         }
@@ -1053,14 +1053,12 @@ public class URDFKitchenLoader : MonoBehaviour
 
     public Vector3 convertPosition(List<double> pybulletPosition)
     {
-        Vector3 unityPosition = new Vector3((float)-pybulletPosition[1], (float)pybulletPosition[2], (float)pybulletPosition[0]);
-        return unityPosition;
+        return new Vector3((float)-pybulletPosition[1], (float)pybulletPosition[2], (float)pybulletPosition[0]);
     }
 
     public Quaternion convertRotation(List<double> pybulletRotation)
     {
-        Quaternion unityRotation = new Quaternion((float)pybulletRotation[1], (float)-pybulletRotation[2], (float)-pybulletRotation[0],(float)pybulletRotation[3]);
-        return unityRotation;
+        return new Quaternion((float)pybulletRotation[1], (float)-pybulletRotation[2], (float)-pybulletRotation[0],(float)pybulletRotation[3]);
     }
 
     public Vector3 unityToPybulletPosition(Vector3 unityPosition)

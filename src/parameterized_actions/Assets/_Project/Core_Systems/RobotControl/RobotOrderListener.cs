@@ -208,9 +208,9 @@ private IEnumerator onSubstituteResponse(UnityWebRequest req)
     }
     Debug.Log("Playing explanation now");
 
-    GameObject quavovik = GameObject.Find("abe");
-    quavovik.GetComponent<RobotIKController>().lookAtUser = true;
-    quavovik.GetComponent<RobotAudioController>().explainSubstitution();
+    GameObject abe = GameObject.Find("abe");
+    abe.GetComponent<RobotIKController>().lookAtUser = true;
+    abe.GetComponent<RobotAudioController>().explainSubstitution();
     req.Dispose();
 }
 
@@ -220,13 +220,13 @@ public Vector3 unityToPybulletPosition(Vector3 unityPosition) {
 
 public void LookAtPlayer()
 {
-    GameObject quavovik = GameObject.Find("abe");
-    var quavovikPosition = unityToPybulletPosition(quavovik.transform.position);
-    var quavovikPosition2D = new Vector2(quavovikPosition[0], quavovikPosition[1]);
-    var currentX = quavovikPosition2D[0].ToString().Replace(",",".");
-    var currentY = quavovikPosition2D[1].ToString().Replace(",", ".");
+    GameObject abe = GameObject.Find("abe");
+    var abePosition = unityToPybulletPosition(abe.transform.position);
+    var abePosition2D = new Vector2(abePosition[0], abePosition[1]);
+    var currentX = abePosition2D[0].ToString().Replace(",",".");
+    var currentY = abePosition2D[1].ToString().Replace(",", ".");
     var playerPosition = unityToPybulletPosition(GameObject.Find("PlayerController").transform.position);
-    var angle = Mathf.Atan2(playerPosition[1] - quavovikPosition[1], playerPosition[0] - quavovikPosition[0]);
+    var angle = Mathf.Atan2(playerPosition[1] - abePosition[1], playerPosition[0] - abePosition[0]);
 
     var stringAngle = angle.ToString().Replace(",", ".");
     string json = "{" +
@@ -811,12 +811,12 @@ public void Transfer(String startContainer, String targetContainer) {
         else
         {
             Debug.Log(req.downloadHandler.text);
-            var insideItems = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(req.downloadHandler.text);
-            var bakingResult = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(insideItems["response"].ToString());
-            var newKitchenState =Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(bakingResult["kitchenStateOut"].ToString());
-            GameObject Items = GameObject.Find("KitchenLoader");
+            var apiResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(req.downloadHandler.text);
+            var fryResult = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(apiResponse["response"].ToString());
+            var newKitchenState =Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(fryResult["kitchenStateOut"].ToString());
+            GameObject kitchenLoader = GameObject.Find("KitchenLoader");
             
-            GameObject item = GameObject.Find(bakingResult["thingFried"].ToString());
+            GameObject item = GameObject.Find(fryResult["thingFried"].ToString());
             int nrOfChildren = item.transform.childCount;
             for (int i = 0; i < nrOfChildren; ++i)
             {
@@ -869,10 +869,10 @@ public void Transfer(String startContainer, String targetContainer) {
         } else
         {
             Debug.Log(req.downloadHandler.text);
-            var insideItems = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(req.downloadHandler.text);
-            var bakingResult = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(insideItems["response"].ToString());
+            var apiResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(req.downloadHandler.text);
+            var bakingResult = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(apiResponse["response"].ToString());
             var newKitchenState =Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(bakingResult["kitchenStateOut"].ToString());
-            GameObject Items = GameObject.Find("KitchenLoader");
+            GameObject kitchenLoader = GameObject.Find("KitchenLoader");
             
             GameObject item = GameObject.Find(bakingResult["thingBaked"].ToString());
             int nrOfChildren = item.transform.childCount;
@@ -900,8 +900,8 @@ public void Transfer(String startContainer, String targetContainer) {
         } else
         {
             Debug.Log(req.downloadHandler.text);
-            var insideItems = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(req.downloadHandler.text);
-            var sprinkleResult = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(insideItems["response"].ToString());
+            var apiResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(req.downloadHandler.text);
+            var sprinkleResult = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(apiResponse["response"].ToString());
             var newKitchenState =Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(sprinkleResult["kitchenStateOut"].ToString());
             GameObject item = GameObject.Find(sprinkleResult["sprinkledObject"].ToString());
             
@@ -917,7 +917,7 @@ public void Transfer(String startContainer, String targetContainer) {
                 }
 
             }
-            GameObject Items = GameObject.Find("KitchenLoader");
+            GameObject kitchenLoader = GameObject.Find("KitchenLoader");
         }
         req.Dispose();
     }
