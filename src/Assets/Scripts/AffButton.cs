@@ -8,8 +8,8 @@ public class AffButton : MonoBehaviour
     //so hand can ray interact w robot if its behind the menu; method can take input to call on toggle robot grasp
     public void makeMenuRayPassthrough()
     {
-        var reticalObj = GameObject.Find("AffordanceMenuHolder").transform.Find("AffordanceMenu").Find("CanvasWrapper");
-        reticalObj.GetComponent<Oculus.Interaction.RayInteractable>().enabled = false;
+        var canvasWrapper = GameObject.Find("AffordanceMenuHolder").transform.Find("AffordanceMenu").Find("CanvasWrapper");
+        canvasWrapper.GetComponent<Oculus.Interaction.RayInteractable>().enabled = false;
     }
 
 }

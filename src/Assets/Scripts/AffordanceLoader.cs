@@ -322,11 +322,11 @@ public class AffordanceLoader : MonoBehaviour
                             }
                             abeOffset = new Vector3(0, 0, 0);
                         }
-                        Vector3 positionWOffset = convertPosition(attributeObject.position.@base);
-                        Vector3 positionWOffsetAdd = positionWOffset + abeOffset;
-                        Debug.Log("Abe Position WO Offset: " + positionWOffset);
-                        Debug.Log("Abe Position W Offset: " + positionWOffsetAdd);
-                        simObj.transform.position = positionWOffsetAdd;
+                        Vector3 positionWithoutOffset = convertPosition(attributeObject.position.@base);
+                        Vector3 positionWithOffset = positionWithoutOffset + abeOffset;
+                        Debug.Log("Abe Position WO Offset: " + positionWithoutOffset);
+                        Debug.Log("Abe Position W Offset: " + positionWithOffset);
+                        simObj.transform.position = positionWithOffset;
                         simObj.transform.rotation = convertRotation(attributeObject.orientation.@base);
                         if (currentObject != null)
                         {
@@ -337,17 +337,15 @@ public class AffordanceLoader : MonoBehaviour
                     else
                     {
                         var attType = simObj.GetComponent<AttributeProvider>().attributes.type;
-                        KitchenObject partialkenObject = JsonConvert.DeserializeObject<KitchenObject>(updatesToKitchen[item].ToString());
-                        if (partialkenObject.position != null)
+                        KitchenObject kitchenObject = JsonConvert.DeserializeObject<KitchenObject>(updatesToKitchen[item].ToString());
+                        if (kitchenObject.position != null)
                         {
-                            Vector3 position = convertPosition(partialkenObject.position);
-                            simObj.transform.position = position;
+                            simObj.transform.position = convertPosition(kitchenObject.position);
                         }
 
-                        if (partialkenObject.orientation != null)
+                        if (kitchenObject.orientation != null)
                         {
-                            Quaternion rotation = convertRotation(partialkenObject.orientation);
-                            simObj.transform.rotation = rotation;
+                            simObj.transform.rotation = convertRotation(kitchenObject.orientation);
                         }
                     }
                 }
@@ -443,22 +441,21 @@ public class AffordanceLoader : MonoBehaviour
             robotObject.SetActive(false);
 
             //Add rigidbody and interaction
-            var rigidBody = robotObject.AddComponent<Rigidbody>();
-            rigidBody.isKinematic = true;
+            robotObject.AddComponent<Rigidbody>().isKinematic = true;
 
             foreach (var collider in collector.colliderCollection)
             {
-                ColliderSurface couchSurface = collider.gameObject.AddComponent<ColliderSurface>();
-                couchSurface._collider = collider;
-                RayInteractable element = collider.gameObject.AddComponent<RayInteractable>();
-                element._surface = couchSurface;
-                element.Surface = element._surface as ISurface;
-                AffordanceEventHandler handlerCont = collider.gameObject.AddComponent<AffordanceEventHandler>();
-                handlerCont._pointable = element;
+                ColliderSurface colliderSurface = collider.gameObject.AddComponent<ColliderSurface>();
+                colliderSurface._collider = collider;
+                RayInteractable rayInteractable = collider.gameObject.AddComponent<RayInteractable>();
+                rayInteractable._surface = colliderSurface;
+                rayInteractable.Surface = rayInteractable._surface as ISurface;
+                AffordanceEventHandler pointableHandler = collider.gameObject.AddComponent<AffordanceEventHandler>();
+                pointableHandler._pointable = rayInteractable;
                 collider.convex = true;
                 collider.isTrigger = true;
 
-                TriggerActivator actTrig = collider.gameObject.AddComponent<TriggerActivator>();
+                TriggerActivator triggerActivator = collider.gameObject.AddComponent<TriggerActivator>();
 
                 if (tags.graspable)
                 {
@@ -558,19 +555,18 @@ public class AffordanceLoader : MonoBehaviour
             if (robotObject.name != "floor")
             {
                 //Add rigidbody and interaction
-                var rigidBody = robotObject.AddComponent<Rigidbody>();
-                rigidBody.isKinematic = true;
+                robotObject.AddComponent<Rigidbody>().isKinematic = true;
 
                 foreach (var collider in collector.colliderCollection)
                 {
-                    ColliderSurface couchSurface = collider.gameObject.AddComponent<ColliderSurface>();
-                    couchSurface._collider = collider;
-                    RayInteractable element = collider.gameObject.AddComponent<RayInteractable>();
-                    element._surface = couchSurface;
-                    element.Surface = element._surface as ISurface;
-                    AffordanceEventHandler handlerCont = collider.gameObject.AddComponent<AffordanceEventHandler>();
-                    handlerCont._pointable = element;
-                    TriggerActivator actTrig = collider.gameObject.AddComponent<TriggerActivator>();
+                    ColliderSurface colliderSurface = collider.gameObject.AddComponent<ColliderSurface>();
+                    colliderSurface._collider = collider;
+                    RayInteractable rayInteractable = collider.gameObject.AddComponent<RayInteractable>();
+                    rayInteractable._surface = colliderSurface;
+                    rayInteractable.Surface = rayInteractable._surface as ISurface;
+                    AffordanceEventHandler pointableHandler = collider.gameObject.AddComponent<AffordanceEventHandler>();
+                    pointableHandler._pointable = rayInteractable;
+                    TriggerActivator triggerActivator = collider.gameObject.AddComponent<TriggerActivator>();
 
                     if (tags.graspable)
                     {
@@ -590,15 +586,15 @@ public class AffordanceLoader : MonoBehaviour
 
                 foreach (var collider in collector.colliderCollection)
                 {
-                    ColliderSurface couchSurface = collider.gameObject.AddComponent<ColliderSurface>();
-                    couchSurface._collider = collider;
-                    RayInteractable element = collider.gameObject.AddComponent<RayInteractable>();
-                    element._surface = couchSurface;
-                    element.Surface = element._surface as ISurface;
-                    element.enabled = false;
+                    ColliderSurface colliderSurface = collider.gameObject.AddComponent<ColliderSurface>();
+                    colliderSurface._collider = collider;
+                    RayInteractable rayInteractable = collider.gameObject.AddComponent<RayInteractable>();
+                    rayInteractable._surface = colliderSurface;
+                    rayInteractable.Surface = rayInteractable._surface as ISurface;
+                    rayInteractable.enabled = false;
 
                     URDFFloorInteract floorInteract = robotObject.AddComponent<URDFFloorInteract>();
-                    floorInteract._pointable = element;
+                    floorInteract._pointable = rayInteractable;
                 }
             }
             robotObject.SetActive(true);
@@ -725,9 +721,7 @@ public class AffordanceLoader : MonoBehaviour
         float x = -(float)pybulletPosition[1];
         float y = (float)pybulletPosition[2];
         float z = (float)pybulletPosition[0];
-        Vector3 unityPos = new Vector3(x, y, z);
-
-        return unityPos;
+        return new Vector3(x, y, z);
     }
 
     public Quaternion convertRotation(List<double> pybulletRotation)
@@ -737,8 +731,6 @@ public class AffordanceLoader : MonoBehaviour
         float y = -(float)pybulletRotation[2];
         float z = -(float)pybulletRotation[0];
         float w = (float)pybulletRotation[3];
-        Quaternion unityPos = new Quaternion(x, y, z, w);
-
-        return unityPos;
+        return new Quaternion(x, y, z, w);
     }
 }

@@ -300,11 +300,11 @@ public class AffordanceMenu : MonoBehaviour
         {
             if (obj.name != "floor")
             {
-                Oculus.Interaction.RayInteractable rb = obj.GetComponent<Oculus.Interaction.RayInteractable>();
+                Oculus.Interaction.RayInteractable rayInteractable = obj.GetComponent<Oculus.Interaction.RayInteractable>();
 
-                if (rb != null)
+                if (rayInteractable != null)
                 {
-                    rb.enabled = true;
+                    rayInteractable.enabled = true;
                 }
             }
         }

@@ -37,11 +37,11 @@ public class DoorGrabHandler : MonoBehaviour
         if(attributeProvider.attributes is FridgeDoor) 
         {
             FridgeDoor attributes = (FridgeDoor)gameObject.GetComponent<AttributeProvider>().attributes;
-            double oldDegrees = attributes.joints.fridge_hinge[0] * 0.017453292384743690;
+            double oldDegrees = attributes.joints.fridge_hinge[0] * Mathf.Deg2Rad;
             Debug.Log("Old degrees " + oldDegrees.ToString());
             degrees = (transform.rotation.eulerAngles[1] - startAngle) % 360;
             Debug.Log("Current degrees" + degrees.ToString());
-            newJointAngle = (degrees * -0.017453292f);
+            newJointAngle = (degrees * -Mathf.Deg2Rad);
             attributes.joints.fridge_hinge[0] = newJointAngle;
             gameObject.GetComponent<AttributeProvider>().attributes = attributes;
         } 
@@ -49,7 +49,7 @@ public class DoorGrabHandler : MonoBehaviour
         {
             FreezerDoor attributes = (FreezerDoor)gameObject.GetComponent<AttributeProvider>().attributes;
             degrees = (transform.rotation.eulerAngles[1] - startAngle) % 360;
-            newJointAngle = (degrees * -0.017453292f);
+            newJointAngle = (degrees * -Mathf.Deg2Rad);
             attributes.joints.freezer_hinge[0] = newJointAngle;
             gameObject.GetComponent<AttributeProvider>().attributes = attributes;            
         }
@@ -58,7 +58,7 @@ public class DoorGrabHandler : MonoBehaviour
             Debug.Log("This is a stovedoor!");
             KitchenStoveDoor attributes = (KitchenStoveDoor)gameObject.GetComponent<AttributeProvider>().attributes;
             degrees = (transform.rotation.eulerAngles[0] - startAngle) % 360;
-            newJointAngle = (degrees * 0.017453292f);
+            newJointAngle = (degrees * Mathf.Deg2Rad);
             attributes.joints.kitchenstove_hinge[0] = newJointAngle;
             gameObject.GetComponent<AttributeProvider>().attributes = attributes;
         }

@@ -5,7 +5,7 @@ public class Ingredients : MonoBehaviour
     public GameObject ingedient;
     [SerializeField] private Vector3 offset;
     private float Timer = 1f;
-    private GameObject ingedientPrefab;
+    private GameObject ingredientInstance;
 
     public void Update()
     {
@@ -15,7 +15,7 @@ public class Ingredients : MonoBehaviour
         {
             if(this.gameObject.transform.eulerAngles.z >= 90 && this.gameObject.transform.eulerAngles.z <= 140)
             {
-                ingedientPrefab = Instantiate(ingedient, this.gameObject.transform.position + offset, this.gameObject.transform.rotation);
+                ingredientInstance = Instantiate(ingedient, this.gameObject.transform.position + offset, this.gameObject.transform.rotation);
             }
             Timer = 1f;
         }

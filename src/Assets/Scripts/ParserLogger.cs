@@ -21,8 +21,7 @@ public class ParserEvent
 
     public ParserEvent(string pGrabbedItem, Vector3 pPlayerPosition, Quaternion pPlayerOrientation, Vector3 pRightHandPosition, Quaternion pRightHandOrientation, Vector3 pLeftHandPosition, Quaternion pLeftHandOrientation)
     {
-        DateTime localDate = DateTime.Now;
-        this.timeStamp = localDate.ToString("o");
+        this.timeStamp = DateTime.Now.ToString("o");
         this.grabbedItem = pGrabbedItem;
         this.playerPosition = pPlayerPosition;
         this.playerOrientation = pPlayerOrientation;
@@ -50,8 +49,7 @@ public class ParserLogger : MonoBehaviour
 
         foreach (var e in events)
         {
-            string eventJson = JsonUtility.ToJson(e);
-            parserJson += eventJson;
+            parserJson += JsonUtility.ToJson(e);
             parserJson += ",";
             
         }

@@ -43,13 +43,13 @@ public class QuavovikController : MonoBehaviour
 
 
             String rightHandPosition = rightHandPositionMapped.ToString().Replace("(", "[");
-            rightHandPosition = rightHandPosition.ToString().Replace(")", "]");
+            rightHandPosition = rightHandPosition.Replace(")", "]");
 
             String leftHandPosition = leftHandPositionMapped.ToString().Replace("(", "[");
-            leftHandPosition = leftHandPosition.ToString().Replace(")", "]");
+            leftHandPosition = leftHandPosition.Replace(")", "]");
 
             String headPosition = headPositionMapped.ToString().Replace("(", "[");
-            headPosition = headPosition.ToString().Replace(")", "]");
+            headPosition = headPosition.Replace(")", "]");
 
 
             Transform rightHandTransform = rightHand.transform;
@@ -99,12 +99,11 @@ public class QuavovikController : MonoBehaviour
                         String tempOrientationString = gripData["bananaLeft"][1];
                         string[] tempPositionNums = tempPositionString.Split(",");
                         string[] tempOrientationNums = tempOrientationString.Split(",");
-                        float gummyPositionX = float.Parse(tempPositionNums[0], CultureInfo.InvariantCulture);
-                        float gummyPositionY = float.Parse(tempPositionNums[1], CultureInfo.InvariantCulture);
-                        float gummyPositionZ = float.Parse(tempPositionNums[2], CultureInfo.InvariantCulture);
-                        Vector3 gummyPosition = new Vector3(gummyPositionX, gummyPositionY, gummyPositionZ);
-                        Vector3 gummyGraspPosition = rightHandGrasp.transform.position;
-                        Vector3 pybulletPosition = unityToPybulletPosition(gummyGraspPosition);
+                        float gripPositionX = float.Parse(tempPositionNums[0], CultureInfo.InvariantCulture);
+                        float gripPositionY = float.Parse(tempPositionNums[1], CultureInfo.InvariantCulture);
+                        float gripPositionZ = float.Parse(tempPositionNums[2], CultureInfo.InvariantCulture);
+                        Vector3 gripPosition = new Vector3(gripPositionX, gripPositionY, gripPositionZ);
+                        Vector3 pybulletPosition = unityToPybulletPosition(rightHandGrasp.transform.position);
                         Quaternion pybulletOrientation = unityToPybulletRotation(gameObject.transform.rotation);
                         String itemOrientation = pybulletOrientation.ToString().Replace("(", "[");
                         itemOrientation = itemOrientation.Replace(")", "]");
@@ -158,8 +157,7 @@ public class QuavovikController : MonoBehaviour
                         leftHandFirst = false;
                         String tempPositionString = gripData["bananaRight"][0];
                         string[] tempPositionNums = tempPositionString.Split(",");
-                        Vector3 gummyGraspPosition = leftHandGrasp.transform.position;
-                        Vector3 pybulletPosition = unityToPybulletPosition(gummyGraspPosition);
+                        Vector3 pybulletPosition = unityToPybulletPosition(leftHandGrasp.transform.position);
                         Quaternion pybulletOrientation = unityToPybulletRotation(gameObject.transform.rotation);
                         String itemOrientation = pybulletOrientation.ToString().Replace("(", "[");
                         itemOrientation = itemOrientation.Replace(")", "]");

@@ -9,11 +9,11 @@ public class ToBeSprinkled : MonoBehaviour
     public Vector3 sprinkleOffset;
     public void beSprinkled()
     {
-        Transform nutella = transform.Find(nameModelToBeSprinkled);
+        Transform modelToBeSprinkled = transform.Find(nameModelToBeSprinkled);
 
-        GameObject nutellaIns = GameObject.Instantiate(sprinkleModel, nutella.gameObject.transform.position+ sprinkleOffset, nutella.gameObject.transform.rotation);
+        GameObject sprinkleModelInstance = GameObject.Instantiate(sprinkleModel, modelToBeSprinkled.gameObject.transform.position+ sprinkleOffset, modelToBeSprinkled.gameObject.transform.rotation);
 
-        nutellaIns.transform.parent = this.transform;
+        sprinkleModelInstance.transform.parent = this.transform;
     }
 
     

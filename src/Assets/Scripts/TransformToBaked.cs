@@ -6,11 +6,11 @@ public class TransformToBaked : MonoBehaviour
     public string nameUnbakedModel;
     public void transformToBaked()
     {
-        Transform nutella = transform.Find(nameUnbakedModel);
+        Transform unbakedModel = transform.Find(nameUnbakedModel);
 
-        GameObject nutellaIns = GameObject.Instantiate(bakedModel, nutella.gameObject.transform.position, nutella.gameObject.transform.rotation);
+        GameObject bakedModelInstance = GameObject.Instantiate(bakedModel, unbakedModel.gameObject.transform.position, unbakedModel.gameObject.transform.rotation);
 
-        nutellaIns.transform.parent = this.transform;
-        Destroy(nutella.gameObject);
+        bakedModelInstance.transform.parent = this.transform;
+        Destroy(unbakedModel.gameObject);
     }
 }
