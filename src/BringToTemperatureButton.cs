@@ -37,6 +37,6 @@ public class BringToTemperatureButton : AffButton
         am.orderParts.Add(itemName);
         // This should generate the temperature picker UI panel and the button
         am.addTemperaturePickerToMenu();
-        GameObject.Find("TemperatureConfirm").gameObject.SetActive(true);
+        GameObject.Find("TemperatureConfirm").SetActive(true);
     }
 }

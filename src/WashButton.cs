@@ -24,8 +24,8 @@ public class WashButton : AffButton
                     if (highlighter != null) {
                         highlighter.enabled = false;
                     }
-                    AffordanceHighlighter highlighter2 = obj.GetComponent<AffordanceHighlighter>();
-                    highlighter2.ToggleHighlight(true);
+                    AffordanceHighlighter affordanceHighlighter = obj.GetComponent<AffordanceHighlighter>();
+                    affordanceHighlighter.ToggleHighlight(true);
                 }
             }
         }
@@ -51,8 +51,8 @@ public class WashButton : AffButton
                     if (highlighter != null) {
                         highlighter.enabled = false;
                     }
-                    AffordanceHighlighter highlighter2 = obj.GetComponent<AffordanceHighlighter>();
-                    highlighter2.ToggleHighlight(true);
+                    AffordanceHighlighter affordanceHighlighter = obj.GetComponent<AffordanceHighlighter>();
+                    affordanceHighlighter.ToggleHighlight(true);
                 }
             }
         }

@@ -14,12 +14,12 @@ public class FetchSubmenu : MonoBehaviour
          GameObject[] simObjects = GameObject.FindGameObjectsWithTag("simObject");
          GameObject content = this.transform.Find("ScrollSubmenu").transform.Find("Viewport").transform.Find("Content").gameObject;
 
-         foreach (GameObject btn in simObjects) {
-             if (btn.GetComponent<TagProvider>().graspable) {
+         foreach (GameObject simObject in simObjects) {
+             if (simObject.GetComponent<TagProvider>().graspable) {
                 // create a button with the prefab
                 GameObject itemButton = Instantiate(submenuButtonPrefab, this.transform.position, this.transform.rotation, content.transform);
-                itemButton.transform.Find("ButtonText").gameObject.GetComponent<TextMeshProUGUI>().text = btn.name;
-                itemButton.GetComponent<FetchButton>().itemName = btn.name;
+                itemButton.transform.Find("ButtonText").gameObject.GetComponent<TextMeshProUGUI>().text = simObject.name;
+                itemButton.GetComponent<FetchButton>().itemName = simObject.name;
              }
          } 
 }

@@ -15,14 +15,14 @@ public class LoadingScreen : MonoBehaviour
         this.errorMessage.SetActive(false);
 
 
-        GameObject ll = GameObject.Find("URDFLoader");
+        GameObject urdfLoader = GameObject.Find("URDFLoader");
 
-        if (ll == null) {
+        if (urdfLoader == null) {
             Debug.Log("URDF LOADER NOT FOUND");
         }
 
-        ll.GetComponent<URDFKitchenLoader>().kitchenLoaded.AddListener(kitchenLoad);
-        ll.GetComponent<URDFKitchenLoader>().kitchenLoadFailed.AddListener(kitchenLoadError);
+        urdfLoader.GetComponent<URDFKitchenLoader>().kitchenLoaded.AddListener(kitchenLoad);
+        urdfLoader.GetComponent<URDFKitchenLoader>().kitchenLoadFailed.AddListener(kitchenLoadError);
     }
 
     // Update is called once per frame

@@ -28,23 +28,23 @@ public class URDFDoorGrabHandler : MonoBehaviour
 
     float angle = 0;
 
-    if (gameObject.GetComponent<AttributeProvider>().attributes is FridgeDoor attrib)
+    if (gameObject.GetComponent<AttributeProvider>().attributes is FridgeDoor fridgeDoor)
     {
       angle = -(((transform.rotation.eulerAngles[1] + startAngle) % 360) * (float)Math.PI / 180f);
-      attrib.joints.fridge_hinge[0] = angle;
-      gameObject.GetComponent<AttributeProvider>().attributes = attrib;
+      fridgeDoor.joints.fridge_hinge[0] = angle;
+      gameObject.GetComponent<AttributeProvider>().attributes = fridgeDoor;
     }
-    else if (gameObject.GetComponent<AttributeProvider>().attributes is FreezerDoor attrib1)
+    else if (gameObject.GetComponent<AttributeProvider>().attributes is FreezerDoor freezerDoor)
     {
       angle = -(((transform.rotation.eulerAngles[1] +startAngle) % 360)  * (float)Math.PI / 180f);
-      attrib1.joints.freezer_hinge[0] = angle;
-      gameObject.GetComponent<AttributeProvider>().attributes = attrib1;
+      freezerDoor.joints.freezer_hinge[0] = angle;
+      gameObject.GetComponent<AttributeProvider>().attributes = freezerDoor;
     }
-    else if (gameObject.GetComponent<AttributeProvider>().attributes is KitchenStoveDoor attrib2)
+    else if (gameObject.GetComponent<AttributeProvider>().attributes is KitchenStoveDoor stoveDoor)
     {
       angle = -((transform.rotation.eulerAngles[2] % 360) * (float)Math.PI / 180f);
-      attrib2.joints.kitchenstove_hinge[0] = angle;
-      gameObject.GetComponent<AttributeProvider>().attributes = attrib2;
+      stoveDoor.joints.kitchenstove_hinge[0] = angle;
+      gameObject.GetComponent<AttributeProvider>().attributes = stoveDoor;
     }
     var angleStr = angle.ToString().Replace(",", ".");
     var jsonBody = "{\"object\" : \"" + gameObject.name + "\", \"joint\": \"" + jointName + "\",\"position\": " + angleStr + "}";

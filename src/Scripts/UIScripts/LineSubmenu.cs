@@ -13,8 +13,8 @@ public class LineSubmenu : MonoBehaviour
         // find all objects in the scene
         GameObject[] simObjects = GameObject.FindGameObjectsWithTag("simObject");
 
-        GameObject dough_content = this.transform.Find("Column1").transform.Find("Viewport").transform.Find("Content1").gameObject;
-        GameObject destination_container_content = this.transform.Find("Column2").transform.Find("Viewport").transform.Find("Content2").gameObject;
+        GameObject container_content = this.transform.Find("Column1").transform.Find("Viewport").transform.Find("Content1").gameObject;
+        GameObject lining_content = this.transform.Find("Column2").transform.Find("Viewport").transform.Find("Content2").gameObject;
 
         foreach (GameObject obj in simObjects)
         {
@@ -22,18 +22,18 @@ public class LineSubmenu : MonoBehaviour
             if (thisObjTags.canContain)
             {
                 // create a toggle with the prefab
-                GameObject containerToggle = Instantiate(togglePrefab, this.transform.position, this.transform.rotation, dough_content.transform);
+                GameObject containerToggle = Instantiate(togglePrefab, this.transform.position, this.transform.rotation, container_content.transform);
                 containerToggle.transform.Find("Label").gameObject.GetComponent<Text>().text = obj.name;
                 containerToggle.name = obj.name + "Toggle";
-                containerToggle.GetComponent<Toggle>().group = dough_content.GetComponent<ToggleGroup>();
+                containerToggle.GetComponent<Toggle>().group = container_content.GetComponent<ToggleGroup>();
             }
 
             if (thisObjTags.canLine)
             {
-                GameObject destinationContainerToggle = Instantiate(togglePrefab, this.transform.position, this.transform.rotation, destination_container_content.transform);
-                destinationContainerToggle.transform.Find("Label").gameObject.GetComponent<Text>().text = obj.name;
-                destinationContainerToggle.name = obj.name + "Toggle";
-                destinationContainerToggle.GetComponent<Toggle>().group = destination_container_content.GetComponent<ToggleGroup>();
+                GameObject liningToggle = Instantiate(togglePrefab, this.transform.position, this.transform.rotation, lining_content.transform);
+                liningToggle.transform.Find("Label").gameObject.GetComponent<Text>().text = obj.name;
+                liningToggle.name = obj.name + "Toggle";
+                liningToggle.GetComponent<Toggle>().group = lining_content.GetComponent<ToggleGroup>();
             }
         }
     }
@@ -41,18 +41,18 @@ public class LineSubmenu : MonoBehaviour
     public void robotLine()
     {
         ToggleGroup container = this.transform.Find("Column1").transform.Find("Viewport").transform.Find("Content1").gameObject.GetComponent<ToggleGroup>();
-        ToggleGroup destinationContainer = this.transform.Find("Column2").transform.Find("Viewport").transform.Find("Content2").gameObject.GetComponent<ToggleGroup>();
+        ToggleGroup lining = this.transform.Find("Column2").transform.Find("Viewport").transform.Find("Content2").gameObject.GetComponent<ToggleGroup>();
 
-        if (container.AnyTogglesOn() && destinationContainer.AnyTogglesOn())
+        if (container.AnyTogglesOn() && lining.AnyTogglesOn())
         {
             Toggle containerT = container.GetFirstActiveToggle();
-            Toggle destinationContainerT = destinationContainer.GetFirstActiveToggle();
+            Toggle liningT = lining.GetFirstActiveToggle();
 
             string containerName = containerT.gameObject.transform.Find("Label").gameObject.GetComponent<Text>().text;
-            string destinationContainerName = destinationContainerT.gameObject.transform.Find("Label").gameObject.GetComponent<Text>().text;
+            string liningName = liningT.gameObject.transform.Find("Label").gameObject.GetComponent<Text>().text;
 
             // Call API and close menu
-            GameObject.Find("abe").GetComponent<RobotOrderListener>().Line(containerName, destinationContainerName);
+            GameObject.Find("abe").GetComponent<RobotOrderListener>().Line(containerName, liningName);
 
             GameObject.Find("RobotOrderUI").GetComponent<RobotOrderMenu>().backButton();
         }

@@ -10,7 +10,7 @@ public class RobotOrderMenu : MonoBehaviour
     {
         foreach (GameObject btn in menuButtons)
         {
-            if (btn.gameObject.name != currentButton)
+            if (btn.name != currentButton)
             {
                 btn.SetActive(false);
             }

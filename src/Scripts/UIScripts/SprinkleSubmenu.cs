@@ -7,11 +7,11 @@ public class SprinkleSubmenu : MonoBehaviour
 
   void Start()
   {
-    GameObject[] overlayService = GameObject.FindGameObjectsWithTag("simObject");
+    GameObject[] simObjects = GameObject.FindGameObjectsWithTag("simObject");
     GameObject content1 = transform.Find("Column1").transform.Find("Viewport").transform.Find("Content1").gameObject;
     GameObject content2 = transform.Find("Column2").transform.Find("Viewport").transform.Find("Content2").gameObject;
 
-    foreach (GameObject simObject in overlayService)
+    foreach (GameObject simObject in simObjects)
     {
       TagProvider simObjectTag = simObject.GetComponent<TagProvider>();
 

@@ -19,10 +19,10 @@ public class TemperatureConfirmButton : MonoBehaviour
 
         if(affMenu.currentOrder == "bringToTemperature"){
             if (affMenu.orderParts.Count > 0) {
-                int amount = GameObject.Find("AmountDisplay").GetComponent<AmountPicker>().currentAmount;
+                int temperature = GameObject.Find("AmountDisplay").GetComponent<AmountPicker>().currentAmount;
                 GameObject abe = GameObject.Find("abe");
 
-                abe.GetComponent<RobotOrderListener>().BringToTemperature(affMenu.orderParts[0], amount);
+                abe.GetComponent<RobotOrderListener>().BringToTemperature(affMenu.orderParts[0], temperature);
                 affMenu.destroyMenu();
             }
         }

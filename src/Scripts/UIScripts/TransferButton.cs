@@ -24,8 +24,8 @@ public class TransferButton : AffButton // Transfer Button
                     if (highlighter != null) {
                         highlighter.enabled = false;
                     }
-                    AffordanceHighlighter highlighter2 = obj.GetComponent<AffordanceHighlighter>();
-                    highlighter2.ToggleHighlight(true);
+                    AffordanceHighlighter affordanceHighlighter = obj.GetComponent<AffordanceHighlighter>();
+                    affordanceHighlighter.ToggleHighlight(true);
                 }
             }
         }

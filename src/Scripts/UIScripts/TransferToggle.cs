@@ -12,15 +12,15 @@ public class TransferToggle : MonoBehaviour
     toggleName = gameObject.name;
     Debug.Log("ToggleName is " + toggleName);
     parentContent = transform.parent.gameObject;
-    Transform parent = parentContent.transform.parent.parent.parent;
+    Transform submenu = parentContent.transform.parent.parent.parent;
     if (parentContent.name == "Content1")
     {
-      otherContent = parent.Find("Column2").transform.Find("Viewport").transform.Find("Content2").gameObject;
+      otherContent = submenu.Find("Column2").transform.Find("Viewport").transform.Find("Content2").gameObject;
       Debug.Log(parentContent.name + " is the parent!");
     }
     else if (parentContent.name == "Content2")
     {
-      otherContent = parent.Find("Column1").transform.Find("Viewport").transform.Find("Content1").gameObject;
+      otherContent = submenu.Find("Column1").transform.Find("Viewport").transform.Find("Content1").gameObject;
       Debug.Log(parentContent.name + " is the parent and " + otherContent.name + "is the other one!");
     }
     else

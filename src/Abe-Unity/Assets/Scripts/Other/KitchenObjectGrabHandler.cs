@@ -56,25 +56,21 @@ public class KitchenObjectGrabHandler : MonoBehaviour
     }
 
     public Vector3 unityToPybulletPosition(Vector3 unityPosition) {
-        Vector3 res = new Vector3(
+        return new Vector3(
             -unityPosition[2],
             unityPosition[0],
             unityPosition[1]
         );
-
-        return res;
     }
 
     public Quaternion unityToPybulletRotation(Quaternion unityRotation) {
 
-        Quaternion res = new Quaternion(
+        return new Quaternion(
             unityRotation[2],
             -unityRotation[0],
             -unityRotation[1],
             unityRotation[3]
         );
-
-        return res;
     }
 
 
